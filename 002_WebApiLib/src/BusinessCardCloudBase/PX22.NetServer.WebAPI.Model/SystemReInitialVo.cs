@@ -1,0 +1,17 @@
+ 
+namespace WebApiLib
+{
+	public class SystemReInitialVo
+	{
+		public SystemReInitialVo.Data data { get; set; }
+		public string message { get; set; }
+
+		public class Data
+		{
+			public string createdTime { get; set; }
+			public string expiredTime { get; set; }
+			public string invalidTime { get; set; }
+			public string token { get; set; }
+		}
+	}
+}

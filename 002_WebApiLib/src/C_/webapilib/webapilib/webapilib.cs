@@ -1,0 +1,6 @@
+namespace webapilib
+{
+    internal class webapilib
+    {
+    }
+}

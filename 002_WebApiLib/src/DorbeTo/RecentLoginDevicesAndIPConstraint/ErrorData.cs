@@ -1,0 +1,6 @@
+namespace WebApiLib
+{
+    public class ErrorData
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace WebApiLib
+{
+    public class SetOwnerofContacts
+    {
+        public List<string> contactGuids { get; set; }
+        public string newOwnerAccountGuid { get; set; }
+    }
+}

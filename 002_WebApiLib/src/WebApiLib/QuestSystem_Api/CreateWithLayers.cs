@@ -1,0 +1,9 @@
+namespace WebApiLib
+{
+    public class CreateWithLayersVo
+    {
+        public string categoryPath { get; set; }
+
+        public string ownerAccountGuid { get; set; }
+    }
+}

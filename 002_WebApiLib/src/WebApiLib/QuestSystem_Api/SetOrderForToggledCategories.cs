@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace WebApiLib
+{
+    public class SetOrderForToggledCategoriesVo
+    {
+        public List<string> list { get; set; }
+    }
+}
