@@ -11,7 +11,7 @@ namespace ConsoleTest
         {
             try
             {
-                Test();
+                Test(args.Length > 0 ? args[0] : serverUrl);
                 WriteOut("Connection test success.");
             }
             catch (Exception ex)
@@ -41,10 +41,10 @@ namespace ConsoleTest
             output = output + Environment.NewLine + log;
         }
 
-        static void Test()
+        static void Test(string url)
         {
             WebApiLib.GetVersionInfo ver;
-            var ret = new WebApiLib.WebApi(serverUrl).GetVersionInfo(out ver);
+            var ret = new WebApiLib.WebApi(url).GetVersionInfo(out ver);
             if (ret.Success)
             {
                 WriteOut("Server verson=" + ver.data.version);

@@ -49,6 +49,12 @@ namespace WebApiLib
         public string note { get; set; }
     }
 
+    //透過這個 property 來取得 host 端所設定的 Const
+    public enum SystemProperty
+    {
+        MAX_CONTACT_COUNT_IN_PRIVATE
+    }
+
     class AdminUserSettingsService
     {
         private string strURL;
@@ -60,12 +66,6 @@ namespace WebApiLib
         public AdminUserSettingsService(string strURL)
         {
             this.strURL = strURL;
-        }
-
-        //透過這個 property 來取得 host 端所設定的 Const
-        public enum SystemProperty
-        {
-            MAX_CONTACT_COUNT_IN_PRIVATE
         }
 
         enum ERRORCODE

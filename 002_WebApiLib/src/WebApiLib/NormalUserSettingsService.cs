@@ -122,7 +122,7 @@ namespace WebApiLib
             return wResult;
         }
 
-        public WebApiResult AddAccountShareTargets(string strToken, ShareSettingTargets shareSettingDatas, out GlobalData globalData)
+        public WebApiResult AddAccountShareTargets(string strToken, ShareAccountList shareSettingDatas, out GlobalData globalData)
         {
             globalData = null;
 

@@ -2270,7 +2270,7 @@ namespace WebApiLib
             return addAccountShareTargetResult;
         }
 
-        public WebApiResult AddAccountShareTargets(String strToken, ShareSettingTargets shareSettingDatas, out GlobalData globalData)
+        public WebApiResult AddAccountShareTargets(String strToken, ShareAccountList shareSettingDatas, out GlobalData globalData)
         {
             WebApiResult addAccountShareTargetsResult = new WebApiResult();
             globalData = new GlobalData();
@@ -3815,7 +3815,7 @@ namespace WebApiLib
             }
             return (GetSalesforceOAuthTokenResult, oAuthToken);
         }
-        public WebApiResult SearchPublicContactbyKeywordSorted(String strToken, string strKeyWord, int iPage, int iPageSize, ContactsimpleinfoSortField acontactsimpleinfoSortField, sortDirection asortDirection, out SearchPublicContactbyKeywordSortedResult SearchPublicContactbyKeywordSortedResult)
+        public WebApiResult SearchPublicContactbyKeywordSorted(String strToken, string strKeyWord, int iPage, int iPageSize, ContactsimpleinfoSortField acontactsimpleinfoSortField, SortDirection asortDirection, out SearchPublicContactbyKeywordSortedResult SearchPublicContactbyKeywordSortedResult)
         {
             WebApiResult GetSalesforceOAuthTokenResult = new WebApiResult();
             SearchPublicContactbyKeywordSortedResult = new SearchPublicContactbyKeywordSortedResult();

@@ -27,7 +27,7 @@ namespace WebApiLib
         #endregion
 
         #region methods 
-        public WebApiResult SearchPublicContactbyKeywordSorted(string strToken, string strKeyWord, int iPage, int iPageSize, ContactsimpleinfoSortField contactsimpleinfoSortField, sortDirection asortDirection , out SearchPublicContactbyKeywordSortedResult SearchPublicContactbyKeywordSortedResult)
+        public WebApiResult SearchPublicContactbyKeywordSorted(string strToken, string strKeyWord, int iPage, int iPageSize, ContactsimpleinfoSortField contactsimpleinfoSortField, SortDirection asortDirection , out SearchPublicContactbyKeywordSortedResult SearchPublicContactbyKeywordSortedResult)
         {
             SearchPublicContactbyKeywordSortedResult = null;
             WebApiResult webApiResult = new WebApiResult();

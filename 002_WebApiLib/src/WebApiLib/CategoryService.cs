@@ -1,0 +1,12 @@
+namespace WebApiLib
+{
+    class CategoryService
+    {
+        private string strURL;
+
+        public CategoryService(string strURL)
+        {
+            this.strURL = strURL;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+// The business-card server's stand-in: the one in-memory store of all areas (each area adds its part in its own file).
+namespace WebApiServer
+{
+    public partial class Store
+    {
+        public readonly IConfiguration Settings;
+        public readonly DateTime BuildTime = DateTime.Now;
+        public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
+        public readonly Dictionary<string, Session> Sessions = new Dictionary<string, Session>();
+
+        public Store(IConfiguration settings)
+        {
+            Settings = settings;
+            var admin = new Account
+            {
+                Email = settings["Admin:Email"],
+                Password = settings["Admin:Password"],
+                Name = settings["Admin:Name"],
+                Role = "ADMIN"
+            };
+            Accounts[admin.Guid] = admin;
+        }
+
+        public static string Time(DateTime time) => time.ToString("yyyy-MM-dd HH:mm:ss");
+
+        // The account of the request's X-Auth-Token: 401 when it is missing, unknown, ended or expired.
+        public Account Authorize(HttpContext ctx)
+        {
+            string token = ctx.Request.Headers["X-Auth-Token"];
+            if (string.IsNullOrEmpty(token) || !Sessions.TryGetValue(token, out var session) || session.Expired < DateTime.Now
+                || !Accounts.TryGetValue(session.AccountGuid, out var account))
+            {
+                throw new ApiException(401, "Invalid or expired X-Auth-Token.");
+            }
+            return account;
+        }
+
+        // The signed-in account, which must be an admin: 403 otherwise.
+        public Account AuthorizeAdmin(HttpContext ctx)
+        {
+            var account = Authorize(ctx);
+            if (account.Role != "ADMIN")
+            {
+                throw new ApiException(403, "Only an administrator may call this.");
+            }
+            return account;
+        }
+    }
+
+    public class Account
+    {
+        public string Guid = System.Guid.NewGuid().ToString();
+        public string Email, Password, Name, Role;
+        public DateTime CreateDate = DateTime.Now;
+    }
+
+    public class Session
+    {
+        public string Token = System.Guid.NewGuid().ToString("N");
+        public string AccountGuid;
+        public DateTime Created = DateTime.Now, Expired;
+    }
+}

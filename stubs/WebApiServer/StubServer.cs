@@ -1,0 +1,15 @@
+// The business-card server's stand-in: builds the web app, loads the first state from appsettings.json and maps every area.
+namespace WebApiServer
+{
+    public static class StubServer
+    {
+        public static WebApplication Create(string[] args)
+        {
+            var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
+            var app = builder.Build();
+            var store = new Store(app.Configuration);
+            store.MapSystem(app);
+            return app;
+        }
+    }
+}
