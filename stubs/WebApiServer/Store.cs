@@ -1,4 +1,6 @@
 // The business-card server's stand-in: the one in-memory store of all areas (each area adds its part in its own file).
+using WebApiLib;
+
 namespace WebApiServer
 {
     public partial class Store
@@ -7,6 +9,8 @@ namespace WebApiServer
         public readonly DateTime BuildTime = DateTime.Now;
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
         public readonly Dictionary<string, Session> Sessions = new Dictionary<string, Session>();
+        public readonly Dictionary<string, Contact> Contacts = new Dictionary<string, Contact>();
+        public readonly Dictionary<string, Category> Categories = new Dictionary<string, Category>();
 
         public Store(IConfiguration settings)
         {
@@ -47,17 +51,44 @@ namespace WebApiServer
         }
     }
 
-    public class Account
+    // An account; each area adds the fields it keeps in its own file.
+    public partial class Account
     {
         public string Guid = System.Guid.NewGuid().ToString();
         public string Email, Password, Name, Role;
         public DateTime CreateDate = DateTime.Now;
     }
 
+    // A sign-in: its token, account and the platform it came from.
     public class Session
     {
         public string Token = System.Guid.NewGuid().ToString("N");
         public string AccountGuid;
+        public LoginData.platform Platform;
         public DateTime Created = DateTime.Now, Expired;
+    }
+
+    // A contact card, owned by an account; Data is what the library reads back (guid, fields, times, flags).
+    public partial class Contact
+    {
+        public SyncContactGetDataResult.Data Data;
+        public string OwnerGuid;
+        public bool Deleted;
+        public DateTime Modified = DateTime.Now;
+        public HashSet<string> Categories = new HashSet<string>();
+        public Dictionary<IMAGETYPE, byte[]> Images = new Dictionary<IMAGETYPE, byte[]>();
+        // The accounts it is shared with, and whether each has downloaded it.
+        public Dictionary<string, bool> SharedTo = new Dictionary<string, bool>();
+    }
+
+    // A category of an account's contacts; ParentGuid null for the first layer.
+    public partial class Category
+    {
+        public string Guid = System.Guid.NewGuid().ToString();
+        public string Name, OwnerGuid, ParentGuid;
+        public int Order;
+        public bool Toggled;
+        public CATEGORYTYPE Type;
+        public DateTime UpdateTime = DateTime.Now;
     }
 }

@@ -9,6 +9,8 @@ namespace WebApiServer
             var app = builder.Build();
             var store = new Store(app.Configuration);
             store.MapSystem(app);
+            store.MapAuth(app);
+            store.MapAccounts(app);
             return app;
         }
     }

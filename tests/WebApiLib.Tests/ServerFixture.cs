@@ -34,6 +34,15 @@ namespace WebApiLib.Tests
             return login.data.token;
         }
 
+        // Creates a new user account (by the admin) and signs it in; returns the token and the account's guid.
+        public (string token, string guid) NewUser(string name = "User")
+        {
+            var email = Guid.NewGuid().ToString("N") + "@example.com";
+            Assert.True(Api.Admin_CreateAccount(AdminToken(), new AccountData { email = email, name = name, role = "USER" }, out var created).Success);
+            Assert.True(Api.Login(email, Settings["NewAccountPassword"], LoginData.platform.WINDOWS, out var login).Success);
+            return (login.data.token, created.data);
+        }
+
         public void Dispose()
         {
             app.StopAsync().GetAwaiter().GetResult();
