@@ -11,6 +11,8 @@ namespace WebApiServer
         public readonly Dictionary<string, Session> Sessions = new Dictionary<string, Session>();
         public readonly Dictionary<string, Contact> Contacts = new Dictionary<string, Contact>();
         public readonly Dictionary<string, Category> Categories = new Dictionary<string, Category>();
+        // What was exported to the outside services (Salesforce, the contact server), for whom and when.
+        public readonly List<Export> Exports = new List<Export>();
 
         public Store(IConfiguration settings)
         {
@@ -79,6 +81,13 @@ namespace WebApiServer
         public Dictionary<IMAGETYPE, byte[]> Images = new Dictionary<IMAGETYPE, byte[]>();
         // The accounts it is shared with, and whether each has downloaded it.
         public Dictionary<string, bool> SharedTo = new Dictionary<string, bool>();
+    }
+
+    public class Export
+    {
+        public string AccountGuid, Target, SalesforceTarget, SalesforceAccountId;
+        public List<string> ContactGuids;
+        public DateTime Time = DateTime.Now;
     }
 
     // A category of an account's contacts; ParentGuid null for the first layer.

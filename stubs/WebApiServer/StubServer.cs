@@ -11,6 +11,18 @@ namespace WebApiServer
             store.MapSystem(app);
             store.MapAuth(app);
             store.MapAccounts(app);
+            store.MapCategories(app);
+            store.MapContacts(app);
+            store.MapNotices(app);
+            store.MapSharedContacts(app);
+            store.MapSearch(app);
+            store.MapSync(app);
+            store.MapUserSettings(app);
+            store.MapCrm(app);
+            store.MapAdminSettings(app);
+            store.MapRegistry(app);
+            store.MapSubscribe(app);
+            store.MapMyCard(app);
             return app;
         }
     }
