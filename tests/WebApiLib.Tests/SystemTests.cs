@@ -1,3 +1,6 @@
+using System.Net;
+using Microsoft.Extensions.Configuration;
+
 namespace WebApiLib.Tests
 {
     [Collection("server")]
@@ -24,6 +27,65 @@ namespace WebApiLib.Tests
             var ret = new WebApi("http://127.0.0.1:1").GetVersionInfo(out _);
             Assert.False(ret.Success);
             Assert.NotEqual(0, ret.RetCode);
+        }
+
+        [Fact]
+        public void System_calls_answer_from_the_stand_in()
+        {
+            var api = server.Api;
+            Assert.True(api.IsAlive(out var alive).Success && alive.data);
+            Assert.True(api.IsFine(out _).Success);
+            Assert.True(api.CheckServiceStatus(out var status).Success);
+            Assert.Contains(status.data.openPortList, p => p.openPortNum == new Uri(server.Url).Port);
+            Assert.True(api.GetASUSDDNSName(out var host).Success);
+            Assert.Equal(Dns.GetHostName(), host.data);
+            Assert.True(api.GetIsMultiCompanyFrame(out var frame).Success);
+            Assert.Equal(server.Settings.GetValue<bool>("MultiCompanyFrame"), bool.Parse(frame.data));
+            Assert.True(api.GetDBBuildTime(out var built).Success);
+            Assert.True(DateTime.Parse(built.data) <= DateTime.Now);
+            api.GetDBBuildTime(out var again);
+            Assert.Equal(built.data, again.data);
+        }
+
+        [Fact]
+        public void The_stand_in_is_not_activated_and_has_no_subscription()
+        {
+            var api = server.Api;
+            Assert.True(api.GetLicense(out var license).Success);
+            Assert.Equal(GetLicenseResult.serverRegisterStatus.NOT_ACTIVED, license.data.serverRegisterStatus);
+            Assert.Equal(GetLicenseResult.licenseMode.NONE, license.data.licenseMode);
+            Assert.Equal(GetLicenseResult.subscriptionStatus.NONE.ToString(), license.data.subscriptionStatus);
+            Assert.True(api.GetRegisterStatus(out var register).Success);
+            Assert.Equal(GetLicenseResult.serverRegisterStatus.NOT_ACTIVED.ToString(), register.data);
+            Assert.True(api.IsServerActived(out var actived).Success);
+            Assert.False(actived.data);
+            Assert.True(api.IsServerNeedReActived(out var reactive).Success);
+            Assert.False(reactive.data);
+        }
+
+        [Fact]
+        public void Initial_and_ReInitial_refuse_every_licence_code()
+        {
+            var api = server.Api;
+            var code = Guid.NewGuid().ToString("N");
+            var ret = api.Initial(new SystemInitialVo
+            {
+                adminAcountName = "Owner", adminPassword = "secret99", email = "owner@example.com", companyName = "Co", licenseCode = code
+            }, out var initial);
+            Assert.False(ret.Success);
+            Assert.Equal(403, ret.RetCode);
+            Assert.Null(initial?.data?.token);
+            Assert.Equal(403, api.ReInitial(new SystemReInitialVo { adminPassword = "secret99", email = "owner@example.com", licenseCode = code }, out _).RetCode);
+            api.IsServerActived(out var actived);
+            Assert.False(actived.data);
+        }
+
+        [Fact]
+        public void Initial_with_an_empty_admin_email_is_422()
+        {
+            var ret = server.Api.Initial(new SystemInitialVo { adminAcountName = "Owner", adminPassword = "secret99", email = "", licenseCode = "ABC" }, out _);
+            Assert.False(ret.Success);
+            Assert.Equal(422, ret.RetCode);
         }
     }
 }

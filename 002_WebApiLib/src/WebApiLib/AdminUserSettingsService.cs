@@ -40,6 +40,8 @@ namespace WebApiLib
 
     public class CreateIpAllowedInfoVo
     {
+        public string guid { get; set; }
+
         public string ipBegin { get; set; }
 
         public string ipConstraintType { get; set; }

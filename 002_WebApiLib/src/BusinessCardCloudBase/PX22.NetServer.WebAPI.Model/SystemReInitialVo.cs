@@ -5,6 +5,9 @@ namespace WebApiLib
 	{
 		public SystemReInitialVo.Data data { get; set; }
 		public string message { get; set; }
+		public string adminPassword { get; set; }
+		public string email { get; set; }
+		public string licenseCode { get; set; }
 
 		public class Data
 		{
