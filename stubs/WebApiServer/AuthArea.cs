@@ -9,7 +9,7 @@ namespace WebApiServer
         {
             app.Map(this, "/api/auth/login", call => SignIn(
                 Accounts.Values.FirstOrDefault(a => string.Equals(a.Email, call.Required("email"), StringComparison.OrdinalIgnoreCase)),
-                call.Required("password"), Enum.Parse<LoginData.platform>(call.Param("platform") ?? "WEB")));
+                call.Required("password"), Platform(call.Param("platform") ?? "WEB")));
             // Directory sign-in's stand-in: the directory account is the store's account of that email or name.
             app.Map(this, "/api/auth/login_with_ad", call =>
             {
@@ -33,6 +33,9 @@ namespace WebApiServer
             });
         }
 
+        private static LoginData.platform Platform(string name) =>
+            Enum.TryParse<LoginData.platform>(name, out var platform) && Enum.IsDefined(platform) ? platform : throw new ApiException(422, "Unknown platform " + name + ".");
+
         private object SignIn(Account account, string password, LoginData.platform platform)
         {
             if (account == null || account.Password != password) throw new ApiException(401, "Wrong email or password.");
@@ -45,7 +48,7 @@ namespace WebApiServer
             var session = new Session { AccountGuid = account.Guid, Platform = platform };
             session.Expired = session.Created.AddHours(Settings.GetValue("TokenHours", 24));
             Sessions[session.Token] = session;
-            account.Devices.Add(session);
+            account.Devices.Add(new Device { Platform = platform, Time = session.Created });
             return new LoginData.Data
             {
                 accountGuid = account.Guid, name = account.Name, role = account.Role, token = session.Token,
@@ -56,8 +59,16 @@ namespace WebApiServer
 
     public partial class Account
     {
-        public string Status = "ACTIVE";
         // Every sign-in of the account, the devices of GetRecentLoginDevicesByPlatform.
-        public List<Session> Devices = new List<Session>();
+        public List<Device> Devices = new List<Device>();
+    }
+
+    // A sign-in recorded as a device of its platform.
+    public class Device
+    {
+        public string Guid = System.Guid.NewGuid().ToString();
+        public LoginData.platform Platform;
+        public DateTime Time;
+        public string Name => Platform + " sign-in at " + Store.Time(Time);
     }
 }

@@ -31,5 +31,37 @@ namespace WebApiLib.Tests
             Assert.Equal(401, ret.RetCode);
             Assert.Null(login?.data);
         }
+
+        [Fact]
+        public async Task Each_sign_in_is_recorded_as_a_device_of_its_platform()
+        {
+            var api = server.Api;
+            var (token, guid) = server.NewUser("Traveller");
+            Assert.True(api.User_GetAccountsDetail(token, out var me).Success);
+            var password = server.Settings["NewAccountPassword"];
+            var (asyncRet, asyncLogin) = await api.LoginAsync(me.data.email, password, LoginData.platform.MAC);
+            Assert.True(asyncRet.Success);
+            Assert.Equal(guid, asyncLogin.data.accountGuid);
+            Assert.True(api.Login_with_AD(new LoginVO { account = me.data.email, password = password, platform = LoginData.platform.IOS }, out var adLogin).Success);
+            Assert.NotEqual(asyncLogin.data.token, adLogin.data.token);
+            var (adRet, _) = await api.Login_with_AD_Async(new LoginVO { account = me.data.email, password = "wrong", platform = LoginData.platform.ANDROID });
+            Assert.Equal(401, adRet.RetCode);
+
+            Assert.True(api.GetRecentLoginDevicesByPlatform(token, guid, LoginData.platform.MAC, out var mac).Success);
+            Assert.Single(mac.data);
+            Assert.True(api.GetAccountSecurityInfos(token, guid, out var infos).Success);
+            Assert.All(infos.data, info => Assert.True(info.accountAvailable));
+            Assert.Single(infos.data.Single(i => i.platform == "IOS").bindingdevicesAndIpConstraint);
+            Assert.Empty(infos.data.Single(i => i.platform == "ANDROID").bindingdevicesAndIpConstraint);
+        }
+
+        [Fact]
+        public void A_user_may_not_read_another_accounts_devices()
+        {
+            var (token, _) = server.NewUser("Curious");
+            var (_, other) = server.NewUser("Other");
+            var ret = server.Api.GetRecentLoginDevicesByPlatform(token, other, LoginData.platform.WINDOWS, out _);
+            Assert.Equal(403, ret.RetCode);
+        }
     }
 }

@@ -1933,7 +1933,7 @@ namespace WebApiLib
 
             try
             {
-                string strURL = this.strURL + "";
+                string strURL = this.strURL + "/api/user/account/reset_password";
                 WebRequest req = WebRequest.Create(strURL);
                 req.ContentType = "application/x-www-form-urlencoded";
                 req.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json;charset=UTF-8");
