@@ -22,6 +22,8 @@ namespace WebApiServer
         public readonly Store Store;
         public readonly string Body;
         public readonly IFormCollection Multipart;
+        // The body's bytes as sent (for binary files in a multipart body a standard reader can't parse).
+        public byte[] RawBody;
         private readonly Dictionary<string, StringValues> form;
 
         public Call(HttpContext context, Store store, string body, IFormCollection multipart)
@@ -71,12 +73,10 @@ namespace WebApiServer
             app.MapMethods(path, new[] { "GET", "POST" }, async (HttpContext ctx) =>
             {
                 ctx.Request.EnableBuffering();
-                string body;
-                using (var reader = new StreamReader(ctx.Request.Body, leaveOpen: true))
-                {
-                    body = await reader.ReadToEndAsync();
-                }
+                var raw = new MemoryStream();
+                await ctx.Request.Body.CopyToAsync(raw);
                 ctx.Request.Body.Position = 0;
+                string body = new StreamReader(new MemoryStream(raw.ToArray())).ReadToEnd();
                 IFormCollection multipart = ctx.Request.HasFormContentType && ctx.Request.ContentType.StartsWith("multipart/")
                     ? await ctx.Request.ReadFormAsync() : null;
                 object answer;
@@ -85,7 +85,7 @@ namespace WebApiServer
                 {
                     lock (store)
                     {
-                        answer = handler(new Call(ctx, store, body, multipart));
+                        answer = handler(new Call(ctx, store, body, multipart) { RawBody = raw.ToArray() });
                     }
                 }
                 catch (ApiException ex)

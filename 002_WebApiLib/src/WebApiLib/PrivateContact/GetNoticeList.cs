@@ -22,7 +22,7 @@ namespace WebApiLib
     }
 
     // POST /api/notice/get_notice_list_pageable, form body:
-    // notifyCategory, noticeReadStatus, page, pageSize, noticeSortField (lower case), sortDirection
+    // notifyCategory, noticeReadStatus, page (from 0), pageSize, noticeSortField (lower case), sortDirection
     public class GetListPageable
     {
         public List<GetNoticeList.Datum> data { get; set; }   //該頁的通知
