@@ -55,7 +55,7 @@ namespace WebApiServer
                 var account = call.Account;
                 var vo = call.Json<SyncUpdateContactData>();
                 var contact = OwnContact(account, vo.contactGuid);
-                var categories = vo.belongingCategories?.Select(c => OwnCategory(account, c.guid).Guid).ToList();
+                var categories = vo.belongingCategories?.Select(c => OwnedCategory(account.Guid, c.guid).Guid).ToList();
                 var images = new[] { vo.frontImageFileGuid, vo.rearImageFileGuid, vo.logoImageFileGuid }.Select(g => TakePreuploaded(account, g)).ToList();
                 // The body's fields of the same names as the stored contact's (names, phones... beCorrected) replace them.
                 JsonConvert.PopulateObject(call.Body, contact.Data, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
@@ -92,7 +92,7 @@ namespace WebApiServer
                 var account = call.Account;
                 var vo = call.Json<ContactSetCategories>();
                 if (vo.categoryGuids == null || vo.categoryGuids.Count == 0) throw new ApiException(422, "categoryGuids is required.");
-                var categories = vo.categoryGuids.Select(g => OwnCategory(account, g).Guid).ToList();
+                var categories = vo.categoryGuids.Select(g => OwnedCategory(account.Guid, g).Guid).ToList();
                 return Api.Ok(OwnContacts(account, vo.contactGuids).Select(c =>
                 {
                     if (vo.setBehavior == BehaviorType.SET) c.Categories.Clear();
@@ -105,7 +105,7 @@ namespace WebApiServer
             {
                 var account = call.Account;
                 var vo = call.Json<ContactGetByCategoryData>();
-                var category = OwnCategory(account, vo.categoryGuid);
+                var category = OwnedCategory(account.Guid, vo.categoryGuid);
                 var page = vo.pageInfo ?? new GetContactsSharedByCategoryVo.PageInfo { ascendingOrder = true };
                 Func<ContactSimpleInfo.Datum, string> key = page.fieldOrderBy == fieldOrderBy.FULL_NAME ? d => d.fullname
                     : page.fieldOrderBy == fieldOrderBy.COMPANY ? d => d.company : d => d.createdTime;
@@ -121,7 +121,7 @@ namespace WebApiServer
             {
                 var account = call.Account;
                 var vo = call.Json<ContactsRemoveFromCategoryData>();
-                var category = OwnCategory(account, vo.categoryGuid);
+                var category = OwnedCategory(account.Guid, vo.categoryGuid);
                 var contacts = OwnContacts(account, vo.contactGuids);
                 foreach (var c in contacts.Where(c => c.Categories.Remove(category.Guid))) Touch(c, account);
                 return Api.Ok(contacts.Count.ToString());
@@ -288,13 +288,6 @@ namespace WebApiServer
         {
             if (guids == null || guids.Count == 0) throw new ApiException(422, "contactGuids is required.");
             return guids.Distinct().Select(g => OwnContact(account, g)).ToList();
-        }
-
-        private Category OwnCategory(Account account, string guid)
-        {
-            if (string.IsNullOrEmpty(guid)) throw new ApiException(422, "categoryGuid is required.");
-            if (!Categories.TryGetValue(guid, out var category) || category.OwnerGuid != account.Guid) throw new ApiException(404, "No category " + guid + ".");
-            return category;
         }
 
         // One page (from 0) of the list; every item when size is 0 or less.

@@ -112,6 +112,64 @@ namespace WebApiLib.Tests
             Assert.Equal("1", number.data);
         }
 
+        private string NewCategory(string token, string name)
+        {
+            Assert.True(server.Api.CreateCategory(token, new CreateCategoryVo { name = name }, out var created).Success);
+            return created.data;
+        }
+
+        private List<string> InCategory(string token, string category, int perPage = 0, int index = 0)
+        {
+            var query = new ContactGetByCategoryData
+            {
+                categoryGuid = category,
+                pageInfo = new GetContactsSharedByCategoryVo.PageInfo { fieldOrderBy = fieldOrderBy.FULL_NAME, ascendingOrder = true, numberPerPage = perPage, pageIndex = index }
+            };
+            Assert.True(server.Api.GetContactByCategory(token, query, out var list).Success);
+            return list.data.Select(d => d.fullname).ToList();
+        }
+
+        [Fact]
+        public void Contacts_are_categorised_and_listed_by_category()
+        {
+            var (token, _) = server.NewUser();
+            var api = server.Api;
+            var clients = NewCategory(token, "Clients");
+            var friends = NewCategory(token, "Friends");
+            var zoe = NewContact(token, "Zoe");
+            var amy = NewContact(token, "Amy");
+            var add = new ContactSetCategories { categoryGuids = new List<string> { clients }, contactGuids = new List<string> { zoe, amy }, setBehavior = BehaviorType.ADD };
+            Assert.True(api.AddorSetCategories(token, add, out _).Success);
+            Assert.Equal(new[] { "Amy Lin", "Zoe Lin" }, InCategory(token, clients));
+            Assert.Equal(new[] { "Zoe Lin" }, InCategory(token, clients, 1, 1));
+
+            var set = new ContactSetCategories { categoryGuids = new List<string> { friends }, contactGuids = new List<string> { zoe }, setBehavior = BehaviorType.SET };
+            Assert.True(api.AddorSetCategories(token, set, out var result).Success);
+            Assert.Equal(friends, result.data.Single().data);
+            Assert.True(api.GetContact(token, zoe, out PrivateContactData read).Success);
+            Assert.Equal("Friends", read.data.belongCategories.Single().name);
+            Assert.Equal(new[] { "Amy Lin" }, InCategory(token, clients));
+        }
+
+        [Fact]
+        public void Removing_from_a_category_or_deleting_takes_contacts_off_its_list()
+        {
+            var (token, _) = server.NewUser();
+            var (other, _) = server.NewUser();
+            var api = server.Api;
+            var clients = NewCategory(token, "Clients");
+            var guids = new List<string> { NewContact(token, "Ann"), NewContact(token, "Bob"), NewContact(token, "Cid") };
+            Assert.True(api.AddorSetCategories(token, new ContactSetCategories { categoryGuids = new List<string> { clients }, contactGuids = guids }, out _).Success);
+            var remove = new ContactsRemoveFromCategoryData { categoryGuid = clients, contactGuids = new List<string> { guids[0] } };
+            Assert.True(api.RemoveListFromCategory(token, remove, out _).Success);
+            Assert.True(api.DeleteContact(token, new DeleteContactData { contactGuids = new List<string> { guids[1] } }, out _).Success);
+            Assert.Equal(new[] { "Cid Lin" }, InCategory(token, clients));
+
+            var query = new ContactGetByCategoryData { categoryGuid = clients };
+            Assert.Equal(404, api.GetContactByCategory(other, query, out _).RetCode);
+            Assert.Equal(404, api.RemoveListFromCategory(token, new ContactsRemoveFromCategoryData { categoryGuid = "unknown", contactGuids = guids }, out _).RetCode);
+        }
+
         [Fact]
         public void GetByGuidList_answers_one_page_of_the_contacts_asked()
         {
