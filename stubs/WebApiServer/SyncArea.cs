@@ -262,11 +262,14 @@ namespace WebApiServer
             return guids.Distinct().ToList();
         }
 
-        private static void SyncSetImageFiles(Contact c, string front, string rear, string logo)
+        // An image named by the guid of an uploaded file (UploadImage) becomes the contact's image.
+        private void SyncSetImageFiles(Contact c, string front, string rear, string logo)
         {
             foreach (var (type, file) in new[] { (IMAGETYPE.FRONT, front), (IMAGETYPE.REAR, rear), (IMAGETYPE.LOGO, logo) })
             {
-                if (!string.IsNullOrEmpty(file)) c.SyncImageFiles[type] = file;
+                if (string.IsNullOrEmpty(file)) continue;
+                c.SyncImageFiles[type] = file;
+                if (PreuploadedImages.Remove(file, out var uploaded)) SetContactImage(c, type, uploaded.Bytes, file);
             }
         }
 

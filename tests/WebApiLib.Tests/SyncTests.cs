@@ -147,6 +147,21 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
+        public void CreateContact_takes_an_uploaded_image_by_its_file_guid()
+        {
+            var api = server.Api;
+            var (phone, _, _) = TwoDevices();
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllBytes(path, new byte[] { 4, 5, 6 });
+            Assert.True(api.UploadImage(phone, path, out var uploaded).Success);
+            var card = Card(Guid1(), "Ivy", DateTime.Now);
+            card.frontImageFileGuid = uploaded.data;
+            Assert.True(api.CreateContact(phone, card, out var created).Success);
+            Assert.True(api.GetContactImage(phone, created.data.guid, "FRONT", out var image).Success);
+            Assert.Equal(new byte[] { 4, 5, 6 }, Convert.FromBase64String(image.data));
+        }
+
+        [Fact]
         public void CreateContact_refuses_a_guid_in_use_and_an_unknown_category()
         {
             var api = server.Api;
