@@ -15,19 +15,19 @@ namespace WebApiServer
             app.Map(this, WebApiUrl.normal_user_settings.GetCRMSystem, call =>
             {
                 call.Account.ToString();
-                return Api.Ok(new CRMSystem
+                return Api.Ok(new
                 {
-                    CRM = ParseEnum<CRMSystem.SupportedCRM>(Settings["Crm:System"], "Crm:System"),
-                    CustomURL = Settings["Crm:Url"], IsCustomized = Settings.GetValue<bool>("Crm:IsCustomized")
+                    supportCRM = ParseEnum<CRMSystem.SupportedCRM>(Settings["Crm:System"], "Crm:System").ToString(),
+                    url = Settings["Crm:Url"], isCustomized = Settings.GetValue<bool>("Crm:IsCustomized")
                 });
             });
             app.Map(this, WebApiUrl.normal_user_settings.GetCRMSettings, call =>
             {
                 var account = call.Account;
-                return Api.Ok(new GetCRMsettingsVo.Data
+                return Api.Ok(new
                 {
                     userCRMAccount = account.CrmAccount, userCRMPassword = account.CrmPassword, userCRMSecretToken = account.CrmSecretToken,
-                    userCRMExportMode = CrmExportMode(account), companyAssignmentOption = CompanyOption(account)
+                    userCRMExportMode = CrmExportMode(account).ToString(), companyAssignmentOption = CompanyOption(account).ToString()
                 });
             });
             app.Map(this, WebApiUrl.normal_user_settings.SetCRMSettings, call =>
@@ -168,7 +168,7 @@ namespace WebApiServer
                 if (string.IsNullOrEmpty(info.Account) || string.IsNullOrEmpty(info.Password)) throw new ApiException(422, "account and password are required.");
                 (account.ContactServerType, account.ContactServerAccount, account.ContactServerPassword) = (QContactz, info.Account, info.Password);
                 account.SettingsModified = DateTime.Now;
-                return Api.Ok(new QContactzSecurityInfo { AuthPassed = true, AnotherVerification = QCSecurityType.NONE });
+                return Api.Ok(new { anotherVerification = QCSecurityType.NONE.ToString(), authPassed = true, securityQuestionText = (string)null });
             });
             app.Map(this, WebApiUrl.normal_user_settings.SendQContactzEmailSecurityCode, call =>
             {
