@@ -35,8 +35,14 @@ namespace WebApiLib
             myReq.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json;charset=UTF-8");
             myReq.Headers.Add("X-Auth-Token:" + strToken);
             myReq.Method = "POST";
+            string jsonString = Newtonsoft.Json.JsonConvert.SerializeObject(list_ContactGuid);
+            byte[] result = Encoding.UTF8.GetBytes(jsonString);
             try
             {
+                Stream sm = myReq.GetRequestStream();
+                sm.Write(result, 0, result.Length);
+                sm.Close();
+
                 myReq.Timeout = GlobalSetting.TimeOutMilliSecond;
                 WebResponse wr = myReq.GetResponse();
                 if (wr != null)
