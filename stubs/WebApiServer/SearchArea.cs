@@ -30,7 +30,7 @@ namespace WebApiServer
             {
                 var caller = call.Account;
                 var vo = call.Json<SearchContactVo>();
-                var category = string.IsNullOrEmpty(vo.categoryGuid) ? null : OwnCategory(caller, vo.categoryGuid);
+                var category = string.IsNullOrEmpty(vo.categoryGuid) ? null : OwnedCategory(caller.Guid, vo.categoryGuid);
                 var wanted = new[] { vo.fullname, vo.company, vo.department, vo.jobTitle, vo.email, vo.phone, vo.address };
                 var rows = LiveContacts(caller).Where(c => category == null || c.Categories.Contains(category.Guid))
                     .Where(c => SearchFields(c).Zip(wanted).All(x => string.IsNullOrWhiteSpace(x.Second) || x.First.Any(v => Holds(v, x.Second))))
