@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace WebApiLib
 {
     // 進階搜尋條件: 空白的條件不比對
@@ -17,13 +15,8 @@ namespace WebApiLib
         public int numberPerPage { get; set; }
     }
 
-    public class SearchContactResult
+    // 名片清單 (data, totalCount, totalPages), 同 ContactSimpleInfo
+    public class SearchContactResult : ContactSimpleInfo
     {
-        public List<ContactSimpleInfo.Datum> data { get; set; }
-        public string message { get; set; }
-        public int totalCount { get; set; }
-        public int totalPages { get; set; }
-        public int errorCode { get; set; }
-        public string exceptionMessage { get; set; }
     }
 }

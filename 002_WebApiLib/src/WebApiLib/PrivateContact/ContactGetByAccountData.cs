@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace WebApiLib
 {
     // POST /api/contact/private/get_uncorrected_list: the service sends no body,
@@ -8,11 +6,8 @@ namespace WebApiLib
     {
     }
 
-    public class ContactGetByAccountDataResult
+    // 名片清單 (data, totalCount, totalPages), 同 ContactSimpleInfo
+    public class ContactGetByAccountDataResult : ContactSimpleInfo
     {
-        public List<ContactSimpleInfo.Datum> data { get; set; }   //未校正的名片
-        public string message { get; set; }
-        public int errorCode { get; set; }
-        public string exceptionMessage { get; set; }
     }
 }

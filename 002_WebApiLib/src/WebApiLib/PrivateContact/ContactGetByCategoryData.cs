@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace WebApiLib
 {
     // POST /api/contact/private/get_by_category, JSON body
@@ -9,13 +7,8 @@ namespace WebApiLib
         public GetContactsSharedByCategoryVo.PageInfo pageInfo { get; set; }   //分頁 (pageIndex 從0開始)
     }
 
-    public class ContactGetByCategoryDataResult
+    // 名片清單 (data, totalCount, totalPages), 同 ContactSimpleInfo
+    public class ContactGetByCategoryDataResult : ContactSimpleInfo
     {
-        public List<ContactSimpleInfo.Datum> data { get; set; }
-        public string message { get; set; }
-        public int totalCount { get; set; }
-        public int totalPages { get; set; }
-        public int errorCode { get; set; }
-        public string exceptionMessage { get; set; }
     }
 }

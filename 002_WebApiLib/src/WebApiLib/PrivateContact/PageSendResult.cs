@@ -10,13 +10,8 @@ namespace WebApiLib
         public int size { get; set; }                    //每頁筆數
     }
 
-    public class PageResponseResult
+    // 名片清單 (data, totalCount, totalPages), 同 ContactSimpleInfo
+    public class PageResponseResult : ContactSimpleInfo
     {
-        public List<ContactSimpleInfo.Datum> data { get; set; }   //該頁的名片
-        public string message { get; set; }
-        public int totalCount { get; set; }
-        public int totalPages { get; set; }
-        public int errorCode { get; set; }
-        public string exceptionMessage { get; set; }
     }
 }
