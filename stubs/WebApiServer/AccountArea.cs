@@ -48,9 +48,8 @@ namespace WebApiServer
             MapAdmin(app, "/api/admin/account/get_account_logo", call => Api.Ok(Find(call.Param("accountGuid")).Logo));
             MapAdmin(app, "/api/admin/account/get_account_logo_base64", call => Api.Ok(LogoBase64(Find(call.Param("accountGuid")))));
             MapAdmin(app, "/api/account/get_accounts", call => Api.Ok(Accounts.Values.Select(Details).ToList()));
-            // Each path answers by its own name (Admin_GetActiveAccounts and Admin_GetResignedAccounts request them as the library writes them).
-            MapAdmin(app, "/api/admin/account/get_accounts", call => Api.Ok(Accounts.Values.Select(Details).ToList()));
             MapAdmin(app, "/api/admin/account/get_active_accounts", call => Api.Ok(Listed("ACTIVE")));
+            MapAdmin(app, "/api/admin/account/get_resigned_accounts", call => Api.Ok(Listed("RESIGNED")));
             MapAdmin(app, "/api/admin/account/get_user_roles", call => Api.Ok(Roles()));
             MapAdmin(app, "/api/admin/account/set_account_status_to_resigned", call =>
             {

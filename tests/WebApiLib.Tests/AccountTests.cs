@@ -88,21 +88,22 @@ namespace WebApiLib.Tests
             Assert.True(api.Admin_SetAccountsStatusToResigned(admin, new ResignedAccountListData { list = new List<string> { second } }, out var resigned).Success);
             Assert.Equal(second, Assert.Single(resigned.data));
 
-            // Admin_GetActiveAccounts requests get_accounts (all, with their status); Admin_GetResignedAccounts requests get_active_accounts.
-            Assert.True(api.Admin_GetActiveAccounts(admin, out var all).Success);
-            Assert.Equal("RESIGNED", all.data.Single(a => a.guid == first).status);
-            Assert.Equal("ACTIVE", all.data.Single(a => a.guid == heir).status);
-            Assert.True(api.Admin_GetResignedAccounts(admin, out var active).Success);
+            Assert.True(api.Admin_GetActiveAccounts(admin, out var active).Success);
             Assert.All(active.data, a => Assert.Equal("ACTIVE", a.status));
             Assert.Contains(active.data, a => a.guid == heir);
             Assert.DoesNotContain(active.data, a => a.guid == first || a.guid == second);
+            Assert.True(api.Admin_GetResignedAccounts(admin, out var gone).Success);
+            Assert.All(gone.data, a => Assert.Equal("RESIGNED", a.status));
+            Assert.All(gone.data.Where(a => a.guid == first || a.guid == second), a => Assert.NotNull(a.resignDate));
+            Assert.Equal(2, gone.data.Count(a => a.guid == first || a.guid == second));
+            Assert.DoesNotContain(gone.data, a => a.guid == heir);
             Assert.Equal(401, api.User_GetAccountsDetail(token, out _).RetCode);
             Assert.Equal(403, api.Login(email, server.Settings["NewAccountPassword"], LoginData.platform.WEB, out _).RetCode);
 
             Assert.True(api.Admin_Assign_inheritor_account(admin, first, heir, out _).Success);
             Assert.True(api.Admin_DeleteAccounts(admin, new DeleteAccountsData { list = new List<string> { first, second } }, out var deleted).Success);
             Assert.Equal(2, deleted.data.Count);
-            Assert.True(api.Admin_GetAccounts(admin, out all).Success);
+            Assert.True(api.Admin_GetAccounts(admin, out var all).Success);
             Assert.DoesNotContain(all.data, a => a.guid == first || a.guid == second);
         }
 

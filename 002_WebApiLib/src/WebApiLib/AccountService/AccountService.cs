@@ -716,7 +716,7 @@ namespace WebApiLib
             WebApiResult wResult = new WebApiResult();
 
             wResult.Success = false;
-            string strGetActiveAccounts = strURL + "/api/admin/account/get_accounts";
+            string strGetActiveAccounts = strURL + "/api/admin/account/get_active_accounts";
             try
             {
                 WebRequest req = WebRequest.Create(strGetActiveAccounts);
@@ -877,7 +877,7 @@ namespace WebApiLib
             WebApiResult wResult = new WebApiResult();
 
             wResult.Success = false;
-            string strGetResignedAccounts = strURL + "/api/admin/account/get_active_accounts";
+            string strGetResignedAccounts = strURL + "/api/admin/account/get_resigned_accounts";
             try
             {
                 WebRequest req = WebRequest.Create(strGetResignedAccounts);
