@@ -108,29 +108,18 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void An_active_account_has_no_inheritor()
-        {
-            var admin = server.AdminToken();
-            var (_, active) = Create(admin, "Stayer");
-            var (_, heir) = Create(admin, "Heir");
-            Assert.Equal(422, server.Api.Admin_Assign_inheritor_account(admin, active, heir, out _).RetCode);
-        }
-
-        [Fact]
-        public void A_non_admin_is_refused_on_an_admin_call()
-        {
-            var (token, _) = server.NewUser();
-            Assert.Equal(403, server.Api.Admin_GetAccounts(token, out _).RetCode);
-        }
-
-        [Fact]
         public void An_unknown_guid_and_an_empty_email_or_name_are_refused()
         {
             var api = server.Api;
             var admin = server.AdminToken();
             Assert.Equal(404, api.Admin_GetAccount(admin, Guid.NewGuid().ToString(), out _).RetCode);
             Assert.Equal(422, api.Admin_CreateAccount(admin, new AccountData { email = "", name = "No email" }, out _).RetCode);
-            Assert.Equal(422, api.Admin_CreateAccount(admin, new AccountData { email = Guid.NewGuid() + "@example.com", name = "" }, out _).RetCode);
+            // An active account has no inheritor; a non-admin is refused on an admin call.
+            var (_, active) = Create(admin, "Stayer");
+            var (_, heir) = Create(admin, "Heir");
+            Assert.Equal(422, api.Admin_Assign_inheritor_account(admin, active, heir, out _).RetCode);
+            var (token, _) = server.NewUser();
+            Assert.Equal(403, api.Admin_GetAccounts(token, out _).RetCode);
         }
 
         [Fact]

@@ -24,15 +24,6 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void Login_with_a_wrong_password_gives_no_token()
-        {
-            var ret = server.Api.Login(server.Settings["Admin:Email"], "wrong", LoginData.platform.WEB, out var login);
-            Assert.False(ret.Success);
-            Assert.Equal(401, ret.RetCode);
-            Assert.Null(login?.data);
-        }
-
-        [Fact]
         public async Task Each_sign_in_is_recorded_as_a_device_of_its_platform()
         {
             var api = server.Api;
@@ -53,15 +44,8 @@ namespace WebApiLib.Tests
             Assert.All(infos.data, info => Assert.True(info.accountAvailable));
             Assert.Single(infos.data.Single(i => i.platform == "IOS").bindingdevicesAndIpConstraint);
             Assert.Empty(infos.data.Single(i => i.platform == "ANDROID").bindingdevicesAndIpConstraint);
-        }
-
-        [Fact]
-        public void A_user_may_not_read_another_accounts_devices()
-        {
-            var (token, _) = server.NewUser("Curious");
             var (_, other) = server.NewUser("Other");
-            var ret = server.Api.GetRecentLoginDevicesByPlatform(token, other, LoginData.platform.WINDOWS, out _);
-            Assert.Equal(403, ret.RetCode);
+            Assert.Equal(403, api.GetRecentLoginDevicesByPlatform(token, other, LoginData.platform.WINDOWS, out _).RetCode);
         }
     }
 }

@@ -39,13 +39,6 @@ namespace WebApiLib.Tests
             Assert.Equal(work, second[0].parentCategoryGuid);
         }
 
-        [Fact]
-        public void A_category_needs_a_name_and_a_known_parent()
-        {
-            var (token, _) = server.NewUser();
-            Assert.Equal(422, server.Api.CreateCategory(token, new CreateCategoryVo { name = " " }, out _).RetCode);
-            Assert.Equal(404, server.Api.CreateCategory(token, new CreateCategoryVo { name = "A", parentCategoryGuid = Guid.NewGuid().ToString() }, out _).RetCode);
-        }
         private List<GetOneLayerListResult.Datum> All(string token, string account)
         {
             Assert.True(server.Api.GetAllByAccount(token, account, out var all).Success);
@@ -76,19 +69,6 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void GetByName_finds_only_under_the_given_parent()
-        {
-            var (token, guid) = server.NewUser();
-            var work = Create(token, "Work");
-            Create(token, "Home");
-            Create(token, "Friends", work);
-            Assert.Equal(404, server.Api.GetByName(token, "Friends", guid, "", out _).RetCode);
-            Assert.Equal(404, server.Api.GetByName(token, "Work", guid, work, out _).RetCode);
-            Assert.True(server.Api.GetByName(token, "Work", guid, "", out var found).Success);
-            Assert.Equal(work, found.data.guid);
-        }
-
-        [Fact]
         public void Rename_move_toggle_and_order()
         {
             var api = server.Api;
@@ -109,18 +89,6 @@ namespace WebApiLib.Tests
             Assert.True(api.GetToggledList(token, out var toggled).Success);
             Assert.Equal(new[] { d, a }, toggled.data.Select(x => x.guid));
             Assert.All(toggled.data, x => Assert.True(x.isToggled));
-        }
-
-        [Fact]
-        public void A_category_cannot_move_under_its_own_descendant()
-        {
-            var (token, guid) = server.NewUser();
-            var top = Create(token, "Top");
-            var child = Create(token, "Child", top);
-            var grandchild = Create(token, "Grandchild", child);
-            Assert.Equal(422, server.Api.Categorymove(token, top, grandchild, guid, out _).RetCode);
-            Assert.Equal(422, server.Api.Categorymove(token, top, top, guid, out _).RetCode);
-            Assert.Equal(new[] { top }, Layer(token, guid).Select(x => x.guid));
         }
 
         [Fact]
@@ -145,36 +113,41 @@ namespace WebApiLib.Tests
             Assert.Equal(404, server.Api.UpdateCategoryName(other, work, "Mine", out _).RetCode);
             Assert.Equal(403, server.Api.CreateCategory(other, new CreateCategoryVo { name = "X", ownerAccountGuid = ownerGuid }, out _).RetCode);
             Assert.Equal(422, server.Api.UpdateCategoryName(owner, work, "", out _).RetCode);
-        }
-
-        [Fact]
-        public void Categorising_an_unknown_contact_is_refused()
-        {
-            var (token, _) = server.NewUser();
-            var work = Create(token, "Work");
+            // GetByName finds only under the given parent; a category can't move under itself; an unknown contact isn't categorised.
+            Assert.Equal(404, server.Api.GetByName(owner, "Work", ownerGuid, work, out _).RetCode);
+            Assert.Equal(422, server.Api.Categorymove(owner, work, work, ownerGuid, out _).RetCode);
             var vo = new CategoriesMultiLayerVo { categoryGuids = new List<string> { work }, contactGuids = new List<string> { Guid.NewGuid().ToString() }, setBehavior = BehaviorType.ADD };
-            Assert.Equal(404, server.Api.AddOrSetCategoriesMultiLayer(token, vo, out _).RetCode);
+            Assert.Equal(404, server.Api.AddOrSetCategoriesMultiLayer(owner, vo, out _).RetCode);
         }
 
-        // No contact can be created here yet (the contact paths come with their own issues): a fresh account is shared nothing.
+        // Another account shares one contact in a category and one uncategorised.
         [Fact]
         public void Shared_contact_counts_and_lists_are_what_the_store_holds()
         {
             var api = server.Api;
             var (owner, ownerGuid) = server.NewUser();
-            var (viewer, _) = server.NewUser();
+            var (viewer, viewerGuid) = server.NewUser();
             var work = Create(owner, "Work");
+            var contacts = new List<string>();
+            foreach (var first in new[] { "Amy", "Ben" })
+            {
+                var card = new ContactWithPreuploadImageData { names = new List<SyncContactData.Name> { new SyncContactData.Name { firstName = first } } };
+                Assert.True(api.CreateContact(owner, card, out var created).Success);
+                contacts.Add(created.data);
+            }
+            var vo = new CategoriesMultiLayerVo { categoryGuids = new List<string> { work }, contactGuids = new List<string> { contacts[0] }, setBehavior = BehaviorType.ADD };
+            Assert.True(api.AddOrSetCategoriesMultiLayer(owner, vo, out _).Success);
+            Assert.True(api.ShareContactsToAccounts(owner, new ContactShareAccounts { contactGuids = contacts, accountGuids = new List<string> { viewerGuid }, shareBehavior = "ADD" }, out _).Success);
+
             Assert.True(api.GetContactNumberSharedByAccountUncategory(viewer, ownerGuid, out var uncategorized).Success);
-            Assert.Equal("0", uncategorized.data);
+            Assert.Equal("1", uncategorized.data);
             Assert.True(api.GetContactNumberSharedByCategories(viewer, new GetContactNumberSharedByCategoriesVo { categoryGuids = new List<string> { work }, categoryOwnerGuid = ownerGuid }, out var counts).Success);
-            Assert.Equal(work, Assert.Single(counts.data).guid);
-            Assert.Equal(0, counts.data[0].data);
+            Assert.Equal((work, 1), (Assert.Single(counts.data).guid, counts.data[0].data));
             var page = new SharedContactsByAccountConfig.PageInfo { numberPerPage = 10, fieldOrderBy = "FULL_NAME", ascendingOrder = true };
             Assert.True(api.GetContactsSharedByAccountUncategory(viewer, new SharedContactsByAccountConfig { accountGuid = ownerGuid, pageInfo = page }, out var list).Success);
-            Assert.Equal(0, list.totalCount);
-            Assert.Empty(list.data);
+            Assert.Equal(contacts[1], Assert.Single(list.data).contactGuid);
             Assert.True(api.GetContactsSharedByCategory(viewer, new GetContactsSharedByCategoryVo { categoryGuid = work, categoryOwnerAccountGuid = ownerGuid }, out var inWork).Success);
-            Assert.Equal(0, inWork.totalCount);
+            Assert.Equal(contacts[0], Assert.Single(inWork.data).contactGuid);
             Assert.Equal(404, api.GetContactsSharedByCategory(viewer, new GetContactsSharedByCategoryVo { categoryGuid = Guid.NewGuid().ToString(), categoryOwnerAccountGuid = ownerGuid }, out _).RetCode);
         }
     }

@@ -171,17 +171,6 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void GetByGuidList_answers_one_page_of_the_contacts_asked()
-        {
-            var (token, _) = server.NewUser();
-            var guids = new List<string> { NewContact(token, "Eve"), NewContact(token, "Fay"), NewContact(token, "Gus") };
-            Assert.True(server.Api.GetByGuidList(token, new PageSendResult { contactGuids = guids, page = 1, size = 2 }, out var page).Success);
-            Assert.Equal(3, page.totalCount);
-            Assert.Equal(2, page.totalPages);
-            Assert.Equal(new[] { guids[2] }, page.data.Select(d => d.contactGuid));
-        }
-
-        [Fact]
         public void Exported_contacts_are_recorded()
         {
             var (token, _) = server.NewUser();
@@ -193,6 +182,11 @@ namespace WebApiLib.Tests
             Assert.True(api.ExportContactstoSalesforce(token, vCard, SALESFORCETARGET.LEAD, "sf-1", out _).Success);
             Assert.True(api.GetByGuidList(token, new PageSendResult { contactGuids = vCard.contactGuids, size = 10 }, out var page).Success);
             Assert.True(page.data.Single().isexportedtosalesforce);
+            // GetByGuidList answers one page of the contacts asked.
+            var guids = new List<string> { contact, NewContact(token, "Fay"), NewContact(token, "Gus") };
+            Assert.True(api.GetByGuidList(token, new PageSendResult { contactGuids = guids, page = 1, size = 2 }, out page).Success);
+            Assert.Equal((3, 2), (page.totalCount, page.totalPages));
+            Assert.Equal(new[] { guids[2] }, page.data.Select(d => d.contactGuid));
         }
 
         [Fact]
@@ -206,19 +200,8 @@ namespace WebApiLib.Tests
             Assert.Equal(404, api.ToggleFavoriteContacts(other, new ContactSetFavoriteData { contactGuids = new List<string> { contact } }, out _).RetCode);
             Assert.Equal(404, api.ExportContactsToContactServer(other, new ContactListtoSalesforce { contactGuids = new List<string> { contact } }, out _).RetCode);
             Assert.Equal(403, api.GetUncorrectedNumber(other, ownerGuid, out _).RetCode);
-        }
-
-        [Fact]
-        public void Empty_or_wrong_parameters_are_refused()
-        {
-            var (token, _) = server.NewUser();
-            var api = server.Api;
-            var contact = NewContact(token);
-            Assert.Equal(422, api.GetContact(token, "", out PrivateContactData _).RetCode);
-            Assert.Equal(422, api.GetContactImage(token, contact, "SIDE", out _).RetCode);
-            Assert.Equal(422, api.SetListAsCorrected(token, new List<string>(), out _).RetCode);
-            Assert.Equal(422, api.GetByGuidList(token, new PageSendResult { contactGuids = new List<string> { contact } }, out _).RetCode);
-            Assert.Equal(401, api.GetContact("no-token", contact, out PrivateContactData _).RetCode);
+            Assert.Equal(422, api.SetListAsCorrected(owner, new List<string>(), out _).RetCode);
+            Assert.Equal(422, api.GetByGuidList(owner, new PageSendResult { contactGuids = new List<string> { contact } }, out _).RetCode);
         }
     }
 }

@@ -60,10 +60,19 @@ namespace WebApiLib.Tests
         [Fact]
         public void Export_mode_of_another_crm_is_refused()
         {
+            var api = server.Api;
             var (token, _) = server.NewUser();
-            var ret = server.Api.SetCRMExportMode(token, SURPORTCRM.SUGAR_CRM, GetCRMsettingsVo.CRMExportMode.MANUAL_EXPORT,
+            var ret = api.SetCRMExportMode(token, SURPORTCRM.SUGAR_CRM, GetCRMsettingsVo.CRMExportMode.MANUAL_EXPORT,
                 GetCRMsettingsVo.CompanyAssignOption.AUTO, out _);
             Assert.Equal(422, ret.RetCode);
+            // An empty OAuth code; a token Salesforce issued to another account; another contact server; QContactz without an account.
+            Assert.Equal(422, api.GetSalesforceOAuthToken(token, "", out _).RetCode);
+            var (other, _) = server.NewUser();
+            Assert.True(api.GetSalesforceOAuthToken(other, "code-1", out var oauth).Success);
+            var vo = new UpdateCRMTokenVo { salesforceUserAgentAuthToken = new UpdateCRMTokenVo.SalesforceUserAgentAuthToken { access_token = oauth.access_token } };
+            Assert.Equal(403, api.UpdateCRMToken(token, vo, out _).RetCode);
+            Assert.Equal(422, api.SetContactServerSettings(token, new SetContactServerSettingsObj { account = "amy", password = "pw", supportContactServer = "NO_SUCH_SERVER" }, out _).RetCode);
+            Assert.Equal(404, api.SetQContactzExportMode(token, CONTACTSERVEREXPORTMODE.MANUAL_EXPORT).RetCode);
         }
 
         [Fact]
@@ -79,24 +88,6 @@ namespace WebApiLib.Tests
             Assert.True(api.GetAllUserSettings(token, out var all).Success);
             Assert.Equal(("NONE", null), (all.data.userStoredCRMType, all.data.userCRMAccount));
             Assert.Equal(404, api.LogoutCRM(token, SURPORTCRM.SALESFORCE, out _).RetCode);
-        }
-
-        [Fact]
-        public void A_token_salesforce_did_not_issue_to_the_account_is_refused()
-        {
-            var api = server.Api;
-            var (owner, _) = server.NewUser();
-            var (other, _) = server.NewUser();
-            Assert.True(api.GetSalesforceOAuthToken(owner, "code-1", out var oauth).Success);
-            var vo = new UpdateCRMTokenVo { salesforceUserAgentAuthToken = new UpdateCRMTokenVo.SalesforceUserAgentAuthToken { access_token = oauth.access_token } };
-            Assert.Equal(403, api.UpdateCRMToken(other, vo, out _).RetCode);
-        }
-
-        [Fact]
-        public void An_empty_oauth_code_is_refused()
-        {
-            var (token, _) = server.NewUser();
-            Assert.Equal(422, server.Api.GetSalesforceOAuthToken(token, "", out _).RetCode);
         }
 
         [Fact]
@@ -156,14 +147,6 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void Contact_server_settings_of_another_server_are_refused()
-        {
-            var (token, _) = server.NewUser();
-            var ret = server.Api.SetContactServerSettings(token, new SetContactServerSettingsObj { account = "amy", password = "pw", supportContactServer = "NO_SUCH_SERVER" }, out _);
-            Assert.Equal(422, ret.RetCode);
-        }
-
-        [Fact]
         public void Qcontactz_account_security_mails_and_export_mode()
         {
             var api = server.Api;
@@ -188,13 +171,6 @@ namespace WebApiLib.Tests
             for (int i = 0; i < limit; i++) Assert.True(api.SendQContactzEmailSecurityCode(token, "amy@qc", "pw").Success);
             var over = api.SendQContactzEmailSecurityCode(token, "amy@qc", "pw");
             Assert.Equal((false, 200), (over.Success, over.RetCode));
-        }
-
-        [Fact]
-        public void Qcontactz_export_mode_needs_an_account()
-        {
-            var (token, _) = server.NewUser();
-            Assert.Equal(404, server.Api.SetQContactzExportMode(token, CONTACTSERVEREXPORTMODE.MANUAL_EXPORT).RetCode);
         }
     }
 }

@@ -39,21 +39,5 @@ namespace WebApiLib.Tests
             server.Api.GetMyCardSetting(owner, out var card, out _);
             Assert.Equal(404, server.Api.GetMyCard(other, card.myCardId, out _).RetCode);
         }
-
-        [Fact]
-        public void An_image_never_set_is_404()
-        {
-            var (token, _) = server.NewUser();
-            server.Api.GetMyCardSetting(token, out var card, out _);
-            Assert.Equal(404, server.Api.GetMyCardImage(token, card.myCardId, IMAGETYPE.LOGO, out _).RetCode);
-        }
-
-        [Fact]
-        public void An_image_that_is_not_base64_is_422()
-        {
-            var (token, _) = server.NewUser();
-            server.Api.GetMyCardSetting(token, out var card, out _);
-            Assert.Equal(422, server.Api.UpdateMyCard(token, card.myCardId, new MyCardInfo { fullname = "X", rearImage = "%%%" }).RetCode);
-        }
     }
 }

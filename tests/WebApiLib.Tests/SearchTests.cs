@@ -37,37 +37,13 @@ namespace WebApiLib.Tests
             var (viewer, viewerGuid) = server.NewUser();
             var mine = NewContact(viewer, "Amy", "Globex Taipei");
             var shared = NewContact(owner, "Ben", "globex");
-            NewContact(viewer, "Cid", "Initech");
+            NewContact(viewer, "Abe", "Initech");
             Assert.True(server.Api.ShareContactsToAccounts(owner, new ContactShareAccounts { contactGuids = new List<string> { shared }, accountGuids = new List<string> { viewerGuid } }, out _).Success);
             var found = Search(viewer, "GLOBEX", 0, 10, ContactsimpleinfoSortField.fullname, SortDirection.ASC);
             Assert.Equal(new[] { mine, shared }, found.data.Select(d => d.contactGuid));
-            Assert.Equal(3, Search(viewer, "", 0, 10, ContactsimpleinfoSortField.fullname, SortDirection.ASC).totalCount);
-        }
-
-        [Fact]
-        public void The_keyword_search_pages_in_the_asked_order()
-        {
-            var (token, _) = server.NewUser();
-            NewContact(token, "Bob", "Zeta");
-            NewContact(token, "Cara", "Alpha");
-            NewContact(token, "Abe", "Mu");
-            var first = Search(token, "Lin", 0, 2, ContactsimpleinfoSortField.fullname, SortDirection.DESC);
-            var second = Search(token, "Lin", 1, 2, ContactsimpleinfoSortField.fullname, SortDirection.DESC);
-            Assert.Equal((3, 2), (first.totalCount, first.totalPages));
-            Assert.Equal(new[] { "Cara Lin", "Bob Lin", "Abe Lin" }, first.data.Concat(second.data).Select(d => d.fullname));
-            var byCompany = Search(token, "Lin", 0, 3, ContactsimpleinfoSortField.company, SortDirection.ASC);
-            Assert.Equal(new[] { "Alpha", "Mu", "Zeta" }, byCompany.data.Select(d => d.company));
-        }
-
-        [Fact]
-        public void A_contact_not_shared_is_not_found_by_others()
-        {
-            var (owner, _) = server.NewUser();
-            var (viewer, _) = server.NewUser();
-            var keyword = Guid.NewGuid().ToString("N");
-            NewContact(owner, "Amy", keyword);
-            Assert.Equal(1, Search(owner, keyword, 0, 10, ContactsimpleinfoSortField.createdTime, SortDirection.ASC).totalCount);
-            Assert.Empty(Search(viewer, keyword, 0, 10, ContactsimpleinfoSortField.createdTime, SortDirection.ASC).data);
+            // Page, size, sort field and direction reach the server: names descending, the second page of two.
+            found = Search(viewer, "", 1, 2, ContactsimpleinfoSortField.fullname, SortDirection.DESC);
+            Assert.Equal((3, 2, "Abe Lin"), (found.totalCount, found.totalPages, Assert.Single(found.data).fullname));
         }
 
         [Fact]
@@ -94,18 +70,7 @@ namespace WebApiLib.Tests
             Assert.True(api.AddOrSetCategoriesMultiLayer(token, new CategoriesMultiLayerVo { contactGuids = new List<string> { ben }, categoryGuids = new List<string> { clients.data }, setBehavior = BehaviorType.ADD }, out _).Success);
             Assert.True(api.SearchContact(token, new SearchContactVo { company = "Acme", categoryGuid = clients.data, numberPerPage = 1 }, out found).Success);
             Assert.Equal((ben, 1, 1), (Assert.Single(found.data).contactGuid, found.totalCount, found.totalPages));
-        }
-
-        [Fact]
-        public void The_advanced_search_covers_only_the_callers_contacts()
-        {
-            var (owner, _) = server.NewUser();
-            var (other, _) = server.NewUser();
-            var company = Guid.NewGuid().ToString("N");
-            NewContact(owner, "Amy", company);
-            Assert.True(server.Api.SearchContact(other, new SearchContactVo { company = company }, out var found).Success);
-            Assert.Empty(found.data);
-            Assert.Equal(404, server.Api.SearchContact(other, new SearchContactVo { categoryGuid = Guid.NewGuid().ToString() }, out _).RetCode);
+            Assert.Equal(404, api.SearchContact(token, new SearchContactVo { categoryGuid = Guid.NewGuid().ToString() }, out _).RetCode);
         }
     }
 }

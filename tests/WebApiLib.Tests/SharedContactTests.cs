@@ -140,20 +140,6 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void A_contact_not_shared_is_not_visible()
-        {
-            var api = server.Api;
-            var (owner, ownerGuid) = server.NewUser();
-            var (viewer, viewerGuid) = server.NewUser();
-            var amy = NewContact(owner, "Amy");
-            Assert.True(Share(owner, NewContact(owner, "Ben"), viewerGuid).Success);
-            Assert.Equal(404, api.GetDownloadStatusOfSharedContacts(viewer, One(amy), out _).RetCode);
-            Assert.Equal(404, api.DownloadSharedContactsWithTheirCategories(viewer, One(amy), out _).RetCode);
-            Assert.True(api.GetSharedContactsOfAccount(viewer, new SharedContactsByAccountConfig { accountGuid = ownerGuid }, out var list).Success);
-            Assert.DoesNotContain(amy, list.data.Select(d => d.contactGuid));
-        }
-
-        [Fact]
         public void Only_the_owner_shares_or_gives_away_a_contact()
         {
             var api = server.Api;
@@ -165,6 +151,8 @@ namespace WebApiLib.Tests
             Assert.Equal(404, Share(owner, Guid.NewGuid().ToString(), otherGuid).RetCode);
             Assert.Equal(404, Share(owner, amy, Guid.NewGuid().ToString()).RetCode);
             Assert.Equal(404, api.GetSharedStatusOfAllAccountsForPrivateContact(other, amy, out _).RetCode);
+            Assert.Equal(404, api.GetDownloadStatusOfSharedContacts(other, One(amy), out _).RetCode);
+            Assert.Equal(404, api.DownloadSharedContactsWithTheirCategories(other, One(amy), out _).RetCode);
             Assert.True(api.GetAccountsShareToMe(other, out var sharers).Success);
             Assert.Empty(sharers.data);
         }

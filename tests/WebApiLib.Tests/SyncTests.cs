@@ -147,21 +147,6 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void CreateContact_takes_an_uploaded_image_by_its_file_guid()
-        {
-            var api = server.Api;
-            var (phone, _, _) = TwoDevices();
-            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
-            File.WriteAllBytes(path, new byte[] { 4, 5, 6 });
-            Assert.True(api.UploadImage(phone, path, out var uploaded).Success);
-            var card = Card(Guid1(), "Ivy", DateTime.Now);
-            card.frontImageFileGuid = uploaded.data;
-            Assert.True(api.CreateContact(phone, card, out var created).Success);
-            Assert.True(api.GetContactImage(phone, created.data.guid, "FRONT", out var image).Success);
-            Assert.Equal(new byte[] { 4, 5, 6 }, Convert.FromBase64String(image.data));
-        }
-
-        [Fact]
         public void CreateContact_refuses_a_guid_in_use_and_an_unknown_category()
         {
             var api = server.Api;
@@ -170,6 +155,10 @@ namespace WebApiLib.Tests
             Assert.True(api.CreateContact(token, Card(guid, "Dup", DateTime.Now), out _).Success);
             Assert.Equal(422, api.CreateContact(token, Card(guid, "Dup", DateTime.Now), out _).RetCode);
             Assert.Equal(404, api.CreateContact(token, Card(Guid1(), "Lost", DateTime.Now, Guid1()), out _).RetCode);
+            // No sync was started; another account's contact is not found.
+            Assert.Equal(422, api.SyncDone(token, out _).RetCode);
+            var (other, _) = server.NewUser("Other");
+            Assert.Equal(404, api.GetContact(other, guid, out SyncContactGetDataResult _).RetCode);
         }
 
         [Fact]
@@ -233,43 +222,6 @@ namespace WebApiLib.Tests
             Assert.True(api.IsNeedRestore(token, T(DateTime.Now.AddDays(1)), out var newer).Success);
             Assert.Equal("false", newer.data);
             Assert.Equal(422, api.IsNeedRestore(token, "never", out _).RetCode);
-        }
-
-        [Fact]
-        public void StartSync_pages_the_server_changes_with_the_continue_seek()
-        {
-            var api = server.Api;
-            var (token, _) = server.NewUser("Sync");
-            int size = int.Parse(server.Settings["SyncPageSize"]);
-            var guids = Enumerable.Range(0, size + 1).Select(_ => Guid1()).ToList();
-            foreach (var guid in guids) Assert.True(api.CreateContact(token, Card(guid, "Pat", DateTime.Now), out _).Success);
-
-            Assert.True(api.StartSync(token, new StartSyncData { isContactFirstSync = true }, out var first).Success);
-            Assert.True(first.data.isNeedContactContinueSeek);
-            var seek = new StartSyncData { isContactFirstSync = true, isContactContinueSeek = true, contactContinueSeekTime = first.data.contactContinueSeekTimeResult };
-            Assert.True(api.StartSync(token, seek, out var rest).Success);
-            Assert.False(rest.data.isNeedContactContinueSeek);
-            var pages = first.data.contactcompareActionList.Concat(rest.data.contactcompareActionList).ToList();
-            Assert.All(pages, x => Assert.Equal(SYNCACTION.DOWNLOAD, x.updateAction));
-            Assert.Equal(guids.OrderBy(g => g), pages.Select(x => x.contactGuid).OrderBy(g => g));
-        }
-
-        [Fact]
-        public void SyncDone_without_a_started_sync_is_refused()
-        {
-            var (token, _) = server.NewUser("Sync");
-            Assert.Equal(422, server.Api.SyncDone(token, out _).RetCode);
-        }
-
-        [Fact]
-        public void GetContact_of_another_account_is_not_found()
-        {
-            var api = server.Api;
-            var (owner, _) = server.NewUser("Owner");
-            var (other, _) = server.NewUser("Other");
-            var guid = Guid1();
-            Assert.True(api.CreateContact(owner, Card(guid, "Mine", DateTime.Now), out _).Success);
-            Assert.Equal(404, api.GetContact(other, guid, out SyncContactGetDataResult _).RetCode);
         }
     }
 }

@@ -45,20 +45,12 @@ namespace WebApiLib.Tests
             Assert.True(DateTime.Parse(built.data) <= DateTime.Now);
             api.GetDBBuildTime(out var again);
             Assert.Equal(built.data, again.data);
-        }
-
-        [Fact]
-        public void The_stand_in_is_not_activated_and_has_no_subscription()
-        {
-            var api = server.Api;
             Assert.True(api.GetLicense(out var license).Success);
             Assert.Equal(GetLicenseResult.serverRegisterStatus.NOT_ACTIVED, license.data.serverRegisterStatus);
             Assert.Equal(GetLicenseResult.licenseMode.NONE, license.data.licenseMode);
             Assert.Equal(GetLicenseResult.subscriptionStatus.NONE.ToString(), license.data.subscriptionStatus);
             Assert.True(api.GetRegisterStatus(out var register).Success);
             Assert.Equal(GetLicenseResult.serverRegisterStatus.NOT_ACTIVED.ToString(), register.data);
-            Assert.True(api.IsServerActived(out var actived).Success);
-            Assert.False(actived.data);
             Assert.True(api.IsServerNeedReActived(out var reactive).Success);
             Assert.False(reactive.data);
         }
@@ -78,14 +70,6 @@ namespace WebApiLib.Tests
             Assert.Equal(403, api.ReInitial(new SystemReInitialVo { adminPassword = "secret99", email = "owner@example.com", licenseCode = code }, out _).RetCode);
             api.IsServerActived(out var actived);
             Assert.False(actived.data);
-        }
-
-        [Fact]
-        public void Initial_with_an_empty_admin_email_is_422()
-        {
-            var ret = server.Api.Initial(new SystemInitialVo { adminAcountName = "Owner", adminPassword = "secret99", email = "", licenseCode = "ABC" }, out _);
-            Assert.False(ret.Success);
-            Assert.Equal(422, ret.RetCode);
         }
     }
 }

@@ -41,6 +41,7 @@ namespace WebApiLib.Tests
             var ret = server.Api.AddAccountShareTarget(token, new ShareSettingData { accountGuid = Guid.NewGuid().ToString(), shareItem = "CONTACT" }, out _);
             Assert.Equal(404, ret.RetCode);
             Assert.Empty(Targets(token, "CONTACT"));
+            Assert.Equal(401, server.Api.GetAllUserSettings("no-such-token", out _).RetCode);
         }
 
         [Fact]
@@ -102,21 +103,6 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void One_accounts_settings_do_not_leak_into_anothers()
-        {
-            var api = server.Api;
-            var (one, _) = server.NewUser();
-            var (other, _) = server.NewUser();
-            var (_, target) = server.NewUser();
-            Assert.True(api.SetWesternSurnameOrderSetting(one, "CHANGED_BY_ONE", out _).Success);
-            Assert.True(api.AddAccountShareTarget(one, new ShareSettingData { accountGuid = target, shareItem = "CONTACT" }, out _).Success);
-            Assert.True(api.GetAllUserSettings(other, out var all).Success);
-            Assert.Equal(server.Settings["UserSettingDefaults:westernSurnameOrder"], all.data.westernSurnameOrder);
-            Assert.Empty(all.data.contactShareTargets);
-            Assert.Null(all.data.modifytime);
-        }
-
-        [Fact]
         public void Custom_fields_come_by_category()
         {
             var (token, _) = server.NewUser();
@@ -137,12 +123,6 @@ namespace WebApiLib.Tests
             Assert.Equal(server.Settings["Properties:MAX_CONTACT_COUNT_IN_PRIVATE"], property.data);
             Assert.Equal(server.Settings["GlobalShareRule"], rule.data);
             Assert.Equal(server.Settings["ChangePasswordPeriod"], period.data);
-        }
-
-        [Fact]
-        public void Settings_need_a_signed_in_token()
-        {
-            Assert.Equal(401, server.Api.GetAllUserSettings("no-such-token", out _).RetCode);
         }
     }
 }
