@@ -1,5 +1,8 @@
 using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using Microsoft.Extensions.Configuration;
+using WebApiServer;
 
 namespace WebApiLib.Tests
 {
@@ -27,6 +30,30 @@ namespace WebApiLib.Tests
             var ret = new WebApi("http://127.0.0.1:1").GetVersionInfo(out _);
             Assert.False(ret.Success);
             Assert.NotEqual(0, ret.RetCode);
+        }
+
+        [Fact]
+        public void A_server_whose_certificate_is_not_trusted_is_refused_by_system_calls_and_after_them()
+        {
+            using var rsa = RSA.Create(2048);
+            var certificate = new CertificateRequest("CN=127.0.0.1", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+                .CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+            var pfx = Path.GetTempFileName();
+            File.WriteAllBytes(pfx, certificate.Export(X509ContentType.Pfx, "stand-in"));
+            var https = StubServer.Create(new[] { "--urls", "https://127.0.0.1:0",
+                "--Kestrel:Certificates:Default:Path", pfx, "--Kestrel:Certificates:Default:Password", "stand-in" });
+            https.StartAsync().GetAwaiter().GetResult();
+            try
+            {
+                var api = new WebApi(https.Urls.First());
+                Assert.False(api.GetVersionInfo(out _).Success);
+                Assert.False(api.Login(server.Settings["Admin:Email"], server.Settings["Admin:Password"], LoginData.platform.WINDOWS, out _).Success);
+            }
+            finally
+            {
+                https.StopAsync().GetAwaiter().GetResult();
+                File.Delete(pfx);
+            }
         }
 
         [Fact]

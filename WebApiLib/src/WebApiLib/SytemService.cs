@@ -23,9 +23,8 @@ namespace WebApiLib
         #region Get
         public WebApiResult GetVersionInfo(out GetVersionInfo getVersionInfo)
         {
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
 
             getVersionInfo = null;
@@ -78,9 +77,8 @@ namespace WebApiLib
         {
             initialResult = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -126,9 +124,8 @@ namespace WebApiLib
         {
             initialResult = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -175,9 +172,8 @@ namespace WebApiLib
         {
             checkResult = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -220,9 +216,8 @@ namespace WebApiLib
         {
             isAliveResult = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -271,9 +266,8 @@ namespace WebApiLib
         {
             checkResult = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -315,9 +309,8 @@ namespace WebApiLib
         {
             checkServiceStatusResult = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -359,9 +352,8 @@ namespace WebApiLib
         {
             globalData = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -405,9 +397,8 @@ namespace WebApiLib
         {
             globalData = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -450,9 +441,8 @@ namespace WebApiLib
         {
             globalData = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -494,9 +484,8 @@ namespace WebApiLib
         {
             aGetLicenseResult = new GetLicenseResult();
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -538,9 +527,8 @@ namespace WebApiLib
         {
             aGetLicenseResult = new GlobalData();
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -583,9 +571,8 @@ namespace WebApiLib
         {
             globalData = null;
             WebApiResult pResult = new WebApiResult();
-            //slove "request is aborted could not create ssl/tls secure channel"
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return true; };
+               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
