@@ -24,7 +24,7 @@ namespace WebApiLib
         public WebApiResult GetVersionInfo(out GetVersionInfo getVersionInfo)
         {
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
 
             getVersionInfo = null;
@@ -46,12 +46,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        getVersionInfo = JsonConvert.DeserializeObject<GetVersionInfo>(id);
+                        var body = reader.ReadToEnd();
+                        getVersionInfo = JsonConvert.DeserializeObject<GetVersionInfo>(body);
                         pResult.Success = getVersionInfo.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = getVersionInfo.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -78,7 +78,7 @@ namespace WebApiLib
             initialResult = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -102,12 +102,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        initialResult = JsonConvert.DeserializeObject<InitialResult>(id);
+                        var body = reader.ReadToEnd();
+                        initialResult = JsonConvert.DeserializeObject<InitialResult>(body);
                         pResult.Success = initialResult.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = initialResult.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -125,7 +125,7 @@ namespace WebApiLib
             initialResult = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -149,12 +149,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        initialResult = JsonConvert.DeserializeObject<ReInitialResult>(id);
+                        var body = reader.ReadToEnd();
+                        initialResult = JsonConvert.DeserializeObject<ReInitialResult>(body);
                         pResult.Success = initialResult.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = initialResult.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -173,7 +173,7 @@ namespace WebApiLib
             checkResult = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -192,12 +192,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        checkResult = JsonConvert.DeserializeObject<CheckResult>(id);
+                        var body = reader.ReadToEnd();
+                        checkResult = JsonConvert.DeserializeObject<CheckResult>(body);
                         pResult.Success = checkResult.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = checkResult.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -217,7 +217,7 @@ namespace WebApiLib
             isAliveResult = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -236,12 +236,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        isAliveResult = JsonConvert.DeserializeObject<CheckResult>(id);
+                        var body = reader.ReadToEnd();
+                        isAliveResult = JsonConvert.DeserializeObject<CheckResult>(body);
                         pResult.Success = isAliveResult.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = isAliveResult.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
 
 
                     }
@@ -267,7 +267,7 @@ namespace WebApiLib
             checkResult = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -286,12 +286,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        checkResult = JsonConvert.DeserializeObject<CheckResult>(id);
+                        var body = reader.ReadToEnd();
+                        checkResult = JsonConvert.DeserializeObject<CheckResult>(body);
                         pResult.Success = checkResult.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = checkResult.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -310,7 +310,7 @@ namespace WebApiLib
             checkServiceStatusResult = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -329,12 +329,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        checkServiceStatusResult = JsonConvert.DeserializeObject<CheckServiceStatusResult>(id);
+                        var body = reader.ReadToEnd();
+                        checkServiceStatusResult = JsonConvert.DeserializeObject<CheckServiceStatusResult>(body);
                         pResult.Success = checkServiceStatusResult.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = checkServiceStatusResult.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -353,7 +353,7 @@ namespace WebApiLib
             globalData = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -372,12 +372,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        globalData = JsonConvert.DeserializeObject<GlobalData>(id);
+                        var body = reader.ReadToEnd();
+                        globalData = JsonConvert.DeserializeObject<GlobalData>(body);
                         pResult.Success = globalData.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = globalData.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -398,7 +398,7 @@ namespace WebApiLib
             globalData = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -417,12 +417,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        globalData = JsonConvert.DeserializeObject<GlobalData>(id);
+                        var body = reader.ReadToEnd();
+                        globalData = JsonConvert.DeserializeObject<GlobalData>(body);
                         pResult.Success = globalData.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = globalData.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -442,7 +442,7 @@ namespace WebApiLib
             globalData = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -461,12 +461,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        globalData = JsonConvert.DeserializeObject<GlobalData>(id);
+                        var body = reader.ReadToEnd();
+                        globalData = JsonConvert.DeserializeObject<GlobalData>(body);
                         pResult.Success = globalData.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = globalData.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -485,7 +485,7 @@ namespace WebApiLib
             aGetLicenseResult = new GetLicenseResult();
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -504,13 +504,13 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        aGetLicenseResult = JsonConvert.DeserializeObject<GetLicenseResult>(id);
+                        var body = reader.ReadToEnd();
+                        aGetLicenseResult = JsonConvert.DeserializeObject<GetLicenseResult>(body);
 
                         pResult.Success = aGetLicenseResult.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = aGetLicenseResult.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -528,7 +528,7 @@ namespace WebApiLib
             aGetLicenseResult = new GlobalData();
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -547,13 +547,13 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        aGetLicenseResult = JsonConvert.DeserializeObject<GlobalData>(id);
+                        var body = reader.ReadToEnd();
+                        aGetLicenseResult = JsonConvert.DeserializeObject<GlobalData>(body);
 
                         pResult.Success = aGetLicenseResult.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = aGetLicenseResult.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
@@ -572,7 +572,7 @@ namespace WebApiLib
             globalData = null;
             WebApiResult pResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
-               (object n, System.Security.Cryptography.X509Certificates.X509Certificate t, System.Security.Cryptography.X509Certificates.X509Chain aa, System.Net.Security.SslPolicyErrors kk) => { return kk == System.Net.Security.SslPolicyErrors.None; };
+               (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 
             pResult.Success = false;
             try
@@ -591,12 +591,12 @@ namespace WebApiLib
                     var reader = new StreamReader(webres.GetResponseStream());
                     if (reader != null)
                     {
-                        var id = reader.ReadToEnd();
-                        globalData = JsonConvert.DeserializeObject<GlobalData>(id);
+                        var body = reader.ReadToEnd();
+                        globalData = JsonConvert.DeserializeObject<GlobalData>(body);
                         pResult.Success = globalData.errorCode == (int)ERRORCODE.SUCCESS;
                         pResult.RetCode = globalData.errorCode;
                         pResult.RetMsg = "";
-                        pResult.RowData = id;
+                        pResult.RowData = body;
                     }
                 }
 
