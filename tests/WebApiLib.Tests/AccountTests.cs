@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Sockets;
+
 namespace WebApiLib.Tests
 {
     [Collection("server")]
@@ -144,6 +147,25 @@ namespace WebApiLib.Tests
             var (ret, othersAsync) = await api.User_GetOtherAccountListAsync(token);
             Assert.True(ret.Success);
             Assert.Equal(others.data.Select(a => a.guid), othersAsync.data.Select(a => a.guid));
+        }
+
+        [Fact]
+        public async Task The_other_account_list_is_awaited_while_the_server_has_not_answered()
+        {
+            // A server that takes the connection and answers nothing until it closes it.
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                var call = new WebApi("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port).User_GetOtherAccountListAsync("token");
+                Assert.False(call.IsCompleted);
+                (await silent.AcceptSocketAsync()).Close();
+                Assert.False((await call).Item1.Success);
+            }
+            finally
+            {
+                silent.Stop();
+            }
         }
 
         [Fact]

@@ -1820,7 +1820,7 @@ namespace WebApiLib
                 try
                 {
                     req.Timeout = GlobalSetting.TimeOutMilliSecond;
-                    using (WebResponse resp = req.GetResponse())
+                    using (WebResponse resp = await req.GetResponseAsync())
                     {
                         StreamReader sr = new StreamReader(resp.GetResponseStream());
                         string streamtoStr = await sr.ReadToEndAsync();
