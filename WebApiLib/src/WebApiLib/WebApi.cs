@@ -314,15 +314,15 @@ namespace WebApiLib
 
         public WebApiResult Admin_GetAccountBoss(String strToken, String strGuid, out OneAccountData accountData)
         {
-            WebApiResult getOuts_AccountBossResult = new WebApiResult();
+            WebApiResult getAccountBossResult = new WebApiResult();
             accountData = new OneAccountData();
             int iRetryCnt = 0;
-            while (getOuts_AccountBossResult.Success == false &&
-          (!(getOuts_AccountBossResult.RetCode != 0 &&
-                getOuts_AccountBossResult.RetCode != 2 &&
-                getOuts_AccountBossResult.RetCode != 3 &&
-                getOuts_AccountBossResult.RetCode != 14) ||
-                getOuts_AccountBossResult.RetCode == 501))
+            while (getAccountBossResult.Success == false &&
+          (!(getAccountBossResult.RetCode != 0 &&
+                getAccountBossResult.RetCode != 2 &&
+                getAccountBossResult.RetCode != 3 &&
+                getAccountBossResult.RetCode != 14) ||
+                getAccountBossResult.RetCode == 501))
             {
                 try
                 {
@@ -332,13 +332,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getOuts_AccountBossResult = g_AccountService.Admin_GetAccountBoss(strToken, strGuid, out accountData);
+                    getAccountBossResult = g_AccountService.Admin_GetAccountBoss(strToken, strGuid, out accountData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return getOuts_AccountBossResult;
+            return getAccountBossResult;
         }
 
         public WebApiResult Admin_GetAccountLogo(String strToken, String strGuid, out GlobalData globalData)
@@ -907,15 +907,15 @@ namespace WebApiLib
 
         public WebApiResult GetRecentLoginDevicesByPlatform(String strToken,String strGuid, LoginData.platform platform, out GetRecentLoginDevicesByPlatformResult ResultData)
         {
-            WebApiResult GetRecentLoginDevicesByPlatformResult = new WebApiResult();
+            WebApiResult getRecentLoginDevicesByPlatformResult = new WebApiResult();
             ResultData = new GetRecentLoginDevicesByPlatformResult();
             int iRetryCnt = 0;
-            while (GetRecentLoginDevicesByPlatformResult.Success == false &&
-          (!(GetRecentLoginDevicesByPlatformResult.RetCode != 0 &&
-                GetRecentLoginDevicesByPlatformResult.RetCode != 2 &&
-                GetRecentLoginDevicesByPlatformResult.RetCode != 3 &&
-                GetRecentLoginDevicesByPlatformResult.RetCode != 14) ||
-                GetRecentLoginDevicesByPlatformResult.RetCode == 501))
+            while (getRecentLoginDevicesByPlatformResult.Success == false &&
+          (!(getRecentLoginDevicesByPlatformResult.RetCode != 0 &&
+                getRecentLoginDevicesByPlatformResult.RetCode != 2 &&
+                getRecentLoginDevicesByPlatformResult.RetCode != 3 &&
+                getRecentLoginDevicesByPlatformResult.RetCode != 14) ||
+                getRecentLoginDevicesByPlatformResult.RetCode == 501))
             {
                 try
                 {
@@ -925,26 +925,26 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                        GetRecentLoginDevicesByPlatformResult = g_AccountService.GetRecentLoginDevicesByPlatform(strToken, strGuid, platform, out ResultData);
+                        getRecentLoginDevicesByPlatformResult = g_AccountService.GetRecentLoginDevicesByPlatform(strToken, strGuid, platform, out ResultData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return GetRecentLoginDevicesByPlatformResult;
+            return getRecentLoginDevicesByPlatformResult;
         }
 
         public WebApiResult GetAccountSecurityInfos(String strToken,String strGuid, out GetAccountSecurityInfosReslut ResultData)
         {
-            WebApiResult GetAccountSecurityInfosResult = new WebApiResult();
+            WebApiResult getAccountSecurityInfosResult = new WebApiResult();
             ResultData = new GetAccountSecurityInfosReslut();
             int iRetryCnt = 0;
-            while (GetAccountSecurityInfosResult.Success == false &&
-          (!(GetAccountSecurityInfosResult.RetCode != 0 &&
-                GetAccountSecurityInfosResult.RetCode != 2 &&
-                GetAccountSecurityInfosResult.RetCode != 3 &&
-                GetAccountSecurityInfosResult.RetCode != 14) ||
-                GetAccountSecurityInfosResult.RetCode == 501))
+            while (getAccountSecurityInfosResult.Success == false &&
+          (!(getAccountSecurityInfosResult.RetCode != 0 &&
+                getAccountSecurityInfosResult.RetCode != 2 &&
+                getAccountSecurityInfosResult.RetCode != 3 &&
+                getAccountSecurityInfosResult.RetCode != 14) ||
+                getAccountSecurityInfosResult.RetCode == 501))
             {
                 try
                 {
@@ -954,13 +954,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    GetAccountSecurityInfosResult = g_AccountService.GetAccountSecurityInfos(strToken, strGuid, out ResultData);
+                    getAccountSecurityInfosResult = g_AccountService.GetAccountSecurityInfos(strToken, strGuid, out ResultData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return GetAccountSecurityInfosResult;
+            return getAccountSecurityInfosResult;
         }
 
         public WebApiResult AddorSetCategories(String strToken, ContactSetCategories contactSetCategories, out ContactSetCategoriesResult contactSetCategoriesResult)
@@ -2670,15 +2670,15 @@ namespace WebApiLib
 
         public WebApiResult GetIpAllowedInfos(String strToken, out GlobalData globalData)
         {
-            WebApiResult getIpAllowedInfoResult = new WebApiResult();
+            WebApiResult getIpAllowedInfosResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (getIpAllowedInfoResult.Success == false &&
-          (!(getIpAllowedInfoResult.RetCode != 0 &&
-                getIpAllowedInfoResult.RetCode != 2 &&
-                getIpAllowedInfoResult.RetCode != 3 &&
-                getIpAllowedInfoResult.RetCode != 14) ||
-                getIpAllowedInfoResult.RetCode == 501))
+            while (getIpAllowedInfosResult.Success == false &&
+          (!(getIpAllowedInfosResult.RetCode != 0 &&
+                getIpAllowedInfosResult.RetCode != 2 &&
+                getIpAllowedInfosResult.RetCode != 3 &&
+                getIpAllowedInfosResult.RetCode != 14) ||
+                getIpAllowedInfosResult.RetCode == 501))
             {
                 try
                 {
@@ -2688,26 +2688,26 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getIpAllowedInfoResult = g_AdminUserSettingsService.GetIpAllowedInfos(strToken, out globalData);
+                    getIpAllowedInfosResult = g_AdminUserSettingsService.GetIpAllowedInfos(strToken, out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return getIpAllowedInfoResult;
+            return getIpAllowedInfosResult;
         }
 
         public WebApiResult CreateIpAllowedInfo(String strToken, CreateIpAllowedInfoVo aCreateIpAllowedInfoVo, out GlobalData globalData)
         {
-            WebApiResult getShareRuleResult = new WebApiResult();
+            WebApiResult createIpAllowedInfoResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (getShareRuleResult.Success == false &&
-          (!(getShareRuleResult.RetCode != 0 &&
-                getShareRuleResult.RetCode != 2 &&
-                getShareRuleResult.RetCode != 3 &&
-                getShareRuleResult.RetCode != 14) ||
-                getShareRuleResult.RetCode == 501))
+            while (createIpAllowedInfoResult.Success == false &&
+          (!(createIpAllowedInfoResult.RetCode != 0 &&
+                createIpAllowedInfoResult.RetCode != 2 &&
+                createIpAllowedInfoResult.RetCode != 3 &&
+                createIpAllowedInfoResult.RetCode != 14) ||
+                createIpAllowedInfoResult.RetCode == 501))
             {
                 try
                 {
@@ -2717,26 +2717,26 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getShareRuleResult = g_AdminUserSettingsService.CreateIpAllowedInfo(strToken, aCreateIpAllowedInfoVo,out globalData);
+                    createIpAllowedInfoResult = g_AdminUserSettingsService.CreateIpAllowedInfo(strToken, aCreateIpAllowedInfoVo,out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return getShareRuleResult;
+            return createIpAllowedInfoResult;
         }
 
         public WebApiResult UpdateIpAllowedInfo(String strToken, CreateIpAllowedInfoVo aCreateIpAllowedInfoVo, out GlobalData globalData)
         {
-            WebApiResult getShareRuleResult = new WebApiResult();
+            WebApiResult updateIpAllowedInfoResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (getShareRuleResult.Success == false &&
-          (!(getShareRuleResult.RetCode != 0 &&
-                getShareRuleResult.RetCode != 2 &&
-                getShareRuleResult.RetCode != 3 &&
-                getShareRuleResult.RetCode != 14) ||
-                getShareRuleResult.RetCode == 501))
+            while (updateIpAllowedInfoResult.Success == false &&
+          (!(updateIpAllowedInfoResult.RetCode != 0 &&
+                updateIpAllowedInfoResult.RetCode != 2 &&
+                updateIpAllowedInfoResult.RetCode != 3 &&
+                updateIpAllowedInfoResult.RetCode != 14) ||
+                updateIpAllowedInfoResult.RetCode == 501))
             {
                 try
                 {
@@ -2746,26 +2746,26 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getShareRuleResult = g_AdminUserSettingsService.UpdateIpAllowedInfo(strToken, aCreateIpAllowedInfoVo, out globalData);
+                    updateIpAllowedInfoResult = g_AdminUserSettingsService.UpdateIpAllowedInfo(strToken, aCreateIpAllowedInfoVo, out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return getShareRuleResult;
+            return updateIpAllowedInfoResult;
         }
 
         public WebApiResult DeleteIpAllowedInfo(String strToken, String strGuid, out GlobalData globalData)
         {
-            WebApiResult getShareRuleResult = new WebApiResult();
+            WebApiResult deleteIpAllowedInfoResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (getShareRuleResult.Success == false &&
-          (!(getShareRuleResult.RetCode != 0 && 
-                getShareRuleResult.RetCode != 2 && 
-                getShareRuleResult.RetCode != 3 && 
-                getShareRuleResult.RetCode != 14) ||
-                getShareRuleResult.RetCode == 501))
+            while (deleteIpAllowedInfoResult.Success == false &&
+          (!(deleteIpAllowedInfoResult.RetCode != 0 && 
+                deleteIpAllowedInfoResult.RetCode != 2 && 
+                deleteIpAllowedInfoResult.RetCode != 3 && 
+                deleteIpAllowedInfoResult.RetCode != 14) ||
+                deleteIpAllowedInfoResult.RetCode == 501))
             {
                 try
                 {
@@ -2775,13 +2775,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getShareRuleResult = g_AdminUserSettingsService.DeleteIpAllowedInfo(strToken, strGuid,out globalData);
+                    deleteIpAllowedInfoResult = g_AdminUserSettingsService.DeleteIpAllowedInfo(strToken, strGuid,out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return getShareRuleResult;
+            return deleteIpAllowedInfoResult;
         }
 
         public WebApiResult GetIpNeedToConstraint(String strToken, out GlobalData globalData)
@@ -2815,15 +2815,15 @@ namespace WebApiLib
 
         public WebApiResult UpdateIpNeedToConstraint(String strToken, bool ipNeedToConstraint, out GlobalData globalData)
         {
-            WebApiResult getShareRuleResult = new WebApiResult();
+            WebApiResult updateIpNeedToConstraintResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (getShareRuleResult.Success == false &&
-          (!(getShareRuleResult.RetCode != 0 &&
-                getShareRuleResult.RetCode != 2 &&
-                getShareRuleResult.RetCode != 3 &&
-                getShareRuleResult.RetCode != 14) ||
-                getShareRuleResult.RetCode == 501))
+            while (updateIpNeedToConstraintResult.Success == false &&
+          (!(updateIpNeedToConstraintResult.RetCode != 0 &&
+                updateIpNeedToConstraintResult.RetCode != 2 &&
+                updateIpNeedToConstraintResult.RetCode != 3 &&
+                updateIpNeedToConstraintResult.RetCode != 14) ||
+                updateIpNeedToConstraintResult.RetCode == 501))
             {
                 try
                 {
@@ -2833,13 +2833,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getShareRuleResult = g_AdminUserSettingsService.UpdateIpNeedToConstraint(strToken, ipNeedToConstraint, out globalData);
+                    updateIpNeedToConstraintResult = g_AdminUserSettingsService.UpdateIpNeedToConstraint(strToken, ipNeedToConstraint, out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return getShareRuleResult;
+            return updateIpNeedToConstraintResult;
         }
 
         public WebApiResult GetAllUserSettings(String strToken, out GetAllUserSettingsData getAllUserSettingsData)

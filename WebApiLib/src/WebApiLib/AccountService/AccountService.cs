@@ -379,8 +379,8 @@ namespace WebApiLib
             WebApiResult wResult = new WebApiResult();
 
             wResult.Success = false;
-            string strGetAccount = strURL + "/api/admin/account/get_account_boss";
-            WebRequest req = WebRequest.Create(strGetAccount);
+            string strGetAccountBoss = strURL + "/api/admin/account/get_account_boss";
+            WebRequest req = WebRequest.Create(strGetAccountBoss);
             req.ContentType = "application/x-www-form-urlencoded";
             req.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json;charset=UTF-8");
             req.Headers.Add("X-Auth-Token:" + strToken);
@@ -578,10 +578,10 @@ namespace WebApiLib
             WebApiResult wResult = new WebApiResult();
 
             wResult.Success = false;
-            string strGetAccounts = strURL + "/api/admin/account/get_account_subordinates";
+            string strGetAccountSubordinates = strURL + "/api/admin/account/get_account_subordinates";
             try
             {
-                WebRequest req = WebRequest.Create(strGetAccounts);
+                WebRequest req = WebRequest.Create(strGetAccountSubordinates);
                 req.ContentType = "application/x-www-form-urlencoded";
                 req.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json;charset=UTF-8");
                 req.Headers.Add("X-Auth-Token:" + strToken);
@@ -1007,10 +1007,10 @@ namespace WebApiLib
             WebApiResult wResult = new WebApiResult();
 
             wResult.Success = false;
-            string strGetUserRoles = strURL + "/api/admin/account/set_account_status_to_resigned";
+            string strSetAccountStatusToResigned = strURL + "/api/admin/account/set_account_status_to_resigned";
             try
             {
-                WebRequest req = WebRequest.Create(strGetUserRoles);
+                WebRequest req = WebRequest.Create(strSetAccountStatusToResigned);
                 req.ContentType = "application/x-www-form-urlencoded";
                 req.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json");
                 req.Headers.Add("X-Auth-Token:" + strToken);
@@ -1080,10 +1080,10 @@ namespace WebApiLib
             WebApiResult wResult = new WebApiResult();
 
             wResult.Success = false;
-            string strGetUserRoles = strURL + "/api/admin/account/set_accounts_status_to_resigned";
+            string strSetAccountsStatusToResigned = strURL + "/api/admin/account/set_accounts_status_to_resigned";
             try
             {
-                WebRequest req = WebRequest.Create(strGetUserRoles);
+                WebRequest req = WebRequest.Create(strSetAccountsStatusToResigned);
                 req.ContentType = "application/json";
                 req.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json");
                 req.Headers.Add("X-Auth-Token:" + strToken);
