@@ -111,7 +111,7 @@ namespace WebApiLib.Tests
         }
 
         [Fact]
-        public void An_unknown_guid_and_an_empty_email_or_name_are_refused()
+        public void An_unknown_guid_an_empty_email_a_wrong_inheritor_and_a_non_admin_are_refused()
         {
             var api = server.Api;
             var admin = server.AdminToken();
