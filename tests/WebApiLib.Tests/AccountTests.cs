@@ -123,6 +123,10 @@ namespace WebApiLib.Tests
             Assert.Equal(422, api.Admin_Assign_inheritor_account(admin, active, heir, out _).RetCode);
             var (token, _) = server.NewUser();
             Assert.Equal(403, api.Admin_GetAccounts(token, out _).RetCode);
+            // Where nothing listens, the failure carries the connection's status and message.
+            var unreachable = new WebApi("http://127.0.0.1:1").Admin_GetAccounts(admin, out _);
+            Assert.NotEqual(0, unreachable.RetCode);
+            Assert.NotNull(unreachable.RetMsg);
         }
 
         [Fact]

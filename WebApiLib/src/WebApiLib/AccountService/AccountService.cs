@@ -59,7 +59,7 @@ namespace WebApiLib
                         }
 
                     }
-                    catch (WebException ex)
+                    catch (WebException ex) when (ex.Response != null)
                     {
                         using (WebResponse response = ex.Response)
                         {
@@ -129,7 +129,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -198,7 +198,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -269,7 +269,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -340,7 +340,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -411,7 +411,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -475,7 +475,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -539,7 +539,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -610,7 +610,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -677,7 +677,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -742,7 +742,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -903,7 +903,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -968,7 +968,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1041,7 +1041,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1114,7 +1114,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1188,7 +1188,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1283,7 +1283,7 @@ namespace WebApiLib
                     }
 
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1363,7 +1363,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1440,7 +1440,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1504,7 +1504,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1569,7 +1569,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1635,7 +1635,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1701,7 +1701,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1769,7 +1769,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1832,7 +1832,7 @@ namespace WebApiLib
                         wResult.RowData = streamtoStr;
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1891,7 +1891,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
@@ -1966,7 +1966,7 @@ namespace WebApiLib
                         }
                     }
                 }
-                catch (WebException ex)
+                catch (WebException ex) when (ex.Response != null)
                 {
                     using (WebResponse response = ex.Response)
                     {
