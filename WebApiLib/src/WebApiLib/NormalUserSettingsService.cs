@@ -1138,7 +1138,7 @@ namespace WebApiLib
             return wResult;
         }
 
-        public WebApiResult SetAsianSurnameOrderSetting(string strToken, string strEnable, out GlobalData globalData)
+        public WebApiResult SetAsianSurnameOrderSetting(string strToken, string strNameOrder, out GlobalData globalData)
         {
             globalData = null;
 
@@ -1161,7 +1161,7 @@ namespace WebApiLib
 
                 // 注意 Post 並非是把 Request 丟到 Request Header 裡面, 而是有另一個 Stream.
                 // http://www.c-sharpcorner.com/UploadFile/rmcochran/how-to-http-post-in-C-Sharp/
-                string postdata = "nameOrder=" + strEnable;
+                string postdata = "nameOrder=" + strNameOrder;
 
                 // convert string to byte 
                 byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(postdata);
@@ -2292,7 +2292,7 @@ namespace WebApiLib
             return wResult;
         }
 
-        public WebApiResult UpdateContactServerAccessToken(string strToken, updateContactServerAccessTokenObj setContactServerSettingsObj, out GlobalData globalData)
+        public WebApiResult UpdateContactServerAccessToken(string strToken, updateContactServerAccessTokenObj accessTokenObj, out GlobalData globalData)
         {
             globalData = null;
 
@@ -2315,7 +2315,7 @@ namespace WebApiLib
 
                 // 注意 Post 並非是把 Request 丟到 Request Header 裡面, 而是有另一個 Stream.
                 // http://www.c-sharpcorner.com/UploadFile/rmcochran/how-to-http-post-in-C-Sharp/
-                string postdata = JsonConvert.SerializeObject(setContactServerSettingsObj);
+                string postdata = JsonConvert.SerializeObject(accessTokenObj);
 
                 // convert string to byte 
                 byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(postdata);

@@ -2301,16 +2301,16 @@ namespace WebApiLib
 
         public WebApiResult GetProperty(String strToken, SystemProperty systemProperty, out GlobalData globalData)
         {
-            WebApiResult addAccountShareTargetsResult = new WebApiResult();
+            WebApiResult getPropertyResult = new WebApiResult();
             globalData = new GlobalData();
             try
             {
-                addAccountShareTargetsResult = g_NormalUserSettingService.GetProperty(strToken, systemProperty, out globalData);
+                getPropertyResult = g_NormalUserSettingService.GetProperty(strToken, systemProperty, out globalData);
             }
             catch (Exception)
             {
             }
-            return addAccountShareTargetsResult;
+            return getPropertyResult;
         }
 
         public WebApiResult GetAccountShareTargets(String strToken, String strShareitem, out GetShareSettingData getShareSettingData)
@@ -3015,7 +3015,7 @@ namespace WebApiLib
             }
             return setAsianSurnameOrderSettingResult;
         }
-        public WebApiResult SetAutoShareSetting(String strToken, String strNameOrder, out GlobalData globalData)
+        public WebApiResult SetAutoShareSetting(String strToken, String strEnable, out GlobalData globalData)
         {
             WebApiResult setAutoShareSettingResult = new WebApiResult();
             globalData = new GlobalData();
@@ -3035,7 +3035,7 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    setAutoShareSettingResult = g_NormalUserSettingService.SetAutoShareSetting(strToken, strNameOrder, out globalData);
+                    setAutoShareSettingResult = g_NormalUserSettingService.SetAutoShareSetting(strToken, strEnable, out globalData);
                 }
                 catch (Exception)
                 {
@@ -3074,15 +3074,15 @@ namespace WebApiLib
 
         public WebApiResult SetCRMExportMode(String strToken, SURPORTCRM supportCRM, GetCRMsettingsVo.CRMExportMode crmExportMode, GetCRMsettingsVo.CompanyAssignOption companyAssignOption, out GlobalData globalData)
         {
-            WebApiResult setAutoShareSettingResult = new WebApiResult();
+            WebApiResult setCRMExportModeResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (setAutoShareSettingResult.Success == false &&
-          (!(setAutoShareSettingResult.RetCode != 0 &&
-                setAutoShareSettingResult.RetCode != 2 &&
-                setAutoShareSettingResult.RetCode != 3 &&
-                setAutoShareSettingResult.RetCode != 14) ||
-                setAutoShareSettingResult.RetCode == 501))
+            while (setCRMExportModeResult.Success == false &&
+          (!(setCRMExportModeResult.RetCode != 0 &&
+                setCRMExportModeResult.RetCode != 2 &&
+                setCRMExportModeResult.RetCode != 3 &&
+                setCRMExportModeResult.RetCode != 14) ||
+                setCRMExportModeResult.RetCode == 501))
             {
                 try
                 {
@@ -3092,13 +3092,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    setAutoShareSettingResult = g_NormalUserSettingService.SetCRMExportMode(strToken, supportCRM, crmExportMode, companyAssignOption, out globalData);
+                    setCRMExportModeResult = g_NormalUserSettingService.SetCRMExportMode(strToken, supportCRM, crmExportMode, companyAssignOption, out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return setAutoShareSettingResult;
+            return setCRMExportModeResult;
         }
 
         public WebApiResult SetCRMSettings(String strToken, CRMSettingsDto aCRMSettingsDto, out GlobalData globalData)
@@ -3306,15 +3306,15 @@ namespace WebApiLib
 
         public WebApiResult GetCRMSystem(String strToken, out CRMSystem crmSystem)
         {
-            WebApiResult getGlobalShareRuleResult = new WebApiResult();
+            WebApiResult getCRMSystemResult = new WebApiResult();
             crmSystem = new CRMSystem();
             int iRetryCnt = 0;
-            while (getGlobalShareRuleResult.Success == false &&
-          (!(getGlobalShareRuleResult.RetCode != 0 &&
-                getGlobalShareRuleResult.RetCode != 2 &&
-                getGlobalShareRuleResult.RetCode != 3 &&
-                getGlobalShareRuleResult.RetCode != 14) ||
-                getGlobalShareRuleResult.RetCode == 501))
+            while (getCRMSystemResult.Success == false &&
+          (!(getCRMSystemResult.RetCode != 0 &&
+                getCRMSystemResult.RetCode != 2 &&
+                getCRMSystemResult.RetCode != 3 &&
+                getCRMSystemResult.RetCode != 14) ||
+                getCRMSystemResult.RetCode == 501))
             {
                 try
                 {
@@ -3324,13 +3324,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getGlobalShareRuleResult = g_NormalUserSettingService.GetCRMSystem(strToken, out crmSystem);
+                    getCRMSystemResult = g_NormalUserSettingService.GetCRMSystem(strToken, out crmSystem);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return getGlobalShareRuleResult;
+            return getCRMSystemResult;
         }
         public WebApiResult GetChangePasswordPeriod(String strToken, out GlobalData globalData)
         {
@@ -3363,15 +3363,15 @@ namespace WebApiLib
 
         public WebApiResult GetContactServerSettings(String strToken, out GlobalData globalData)
         {
-            WebApiResult getChangePasswordPeriodResult = new WebApiResult();
+            WebApiResult getContactServerSettingsResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (getChangePasswordPeriodResult.Success == false &&
-          (!(getChangePasswordPeriodResult.RetCode != 0 &&
-                getChangePasswordPeriodResult.RetCode != 2 &&
-                getChangePasswordPeriodResult.RetCode != 3 &&
-                getChangePasswordPeriodResult.RetCode != 14) ||
-                getChangePasswordPeriodResult.RetCode == 501))
+            while (getContactServerSettingsResult.Success == false &&
+          (!(getContactServerSettingsResult.RetCode != 0 &&
+                getContactServerSettingsResult.RetCode != 2 &&
+                getContactServerSettingsResult.RetCode != 3 &&
+                getContactServerSettingsResult.RetCode != 14) ||
+                getContactServerSettingsResult.RetCode == 501))
             {
                 try
                 {
@@ -3381,13 +3381,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getChangePasswordPeriodResult = g_NormalUserSettingService.GetContactServerSettings(strToken, out globalData);
+                    getContactServerSettingsResult = g_NormalUserSettingService.GetContactServerSettings(strToken, out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return getChangePasswordPeriodResult;
+            return getContactServerSettingsResult;
         }
         public WebApiResult LogoutContactServer(String strToken, out GlobalData globalData)
         {
@@ -3446,7 +3446,7 @@ namespace WebApiLib
             return GetUserContactServerLastExportInfoResult;
         }
 
-        public WebApiResult SetContactServerExportMode(String strToken, CONTACTSERVEREXPORTMODE cONTACTSERVEREXPORTMODE, out GlobalData globalData)
+        public WebApiResult SetContactServerExportMode(String strToken, CONTACTSERVEREXPORTMODE contactServerExportMode, out GlobalData globalData)
         {
             WebApiResult SetContactServerExportModetResult = new WebApiResult();
             globalData = new GlobalData();
@@ -3466,7 +3466,7 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    SetContactServerExportModetResult = g_NormalUserSettingService.SetContactServerExportMode(strToken, cONTACTSERVEREXPORTMODE, out globalData);
+                    SetContactServerExportModetResult = g_NormalUserSettingService.SetContactServerExportMode(strToken, contactServerExportMode, out globalData);
                 }
                 catch (Exception)
                 {
@@ -3476,15 +3476,15 @@ namespace WebApiLib
         }
         public WebApiResult SetContactServerSettings(String strToken, SetContactServerSettingsObj aSetContactServerSettingsObj, out GlobalData globalData)
         {
-            WebApiResult SetContactServerExportModetResult = new WebApiResult();
+            WebApiResult SetContactServerSettingsResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (SetContactServerExportModetResult.Success == false &&
-          (!(SetContactServerExportModetResult.RetCode != 0 &&
-                SetContactServerExportModetResult.RetCode != 2 &&
-                SetContactServerExportModetResult.RetCode != 3 &&
-                SetContactServerExportModetResult.RetCode != 14) ||
-                SetContactServerExportModetResult.RetCode == 501))
+            while (SetContactServerSettingsResult.Success == false &&
+          (!(SetContactServerSettingsResult.RetCode != 0 &&
+                SetContactServerSettingsResult.RetCode != 2 &&
+                SetContactServerSettingsResult.RetCode != 3 &&
+                SetContactServerSettingsResult.RetCode != 14) ||
+                SetContactServerSettingsResult.RetCode == 501))
             {
                 try
                 {
@@ -3494,13 +3494,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    SetContactServerExportModetResult = g_NormalUserSettingService.SetContactServerSettings(strToken, aSetContactServerSettingsObj,out globalData);
+                    SetContactServerSettingsResult = g_NormalUserSettingService.SetContactServerSettings(strToken, aSetContactServerSettingsObj,out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return SetContactServerExportModetResult;
+            return SetContactServerSettingsResult;
         }
         public WebApiResult UpdateContactServerAccessToken(String strToken, updateContactServerAccessTokenObj aupdateContactServerAccessTokenObj, out GlobalData globalData)
         {
@@ -3562,15 +3562,15 @@ namespace WebApiLib
 
         public WebApiResult SetWesternSurnameOrderSetting(String strToken, String strNameOrder, out GlobalData globalData)
         {
-            WebApiResult setAsianSurnameOrderSettingResult = new WebApiResult();
+            WebApiResult setWesternSurnameOrderSettingResult = new WebApiResult();
             globalData = new GlobalData();
             int iRetryCnt = 0;
-            while (setAsianSurnameOrderSettingResult.Success == false &&
-          (!(setAsianSurnameOrderSettingResult.RetCode != 0 &&
-                setAsianSurnameOrderSettingResult.RetCode != 2 &&
-                setAsianSurnameOrderSettingResult.RetCode != 3 &&
-                setAsianSurnameOrderSettingResult.RetCode != 14) ||
-                setAsianSurnameOrderSettingResult.RetCode == 501))
+            while (setWesternSurnameOrderSettingResult.Success == false &&
+          (!(setWesternSurnameOrderSettingResult.RetCode != 0 &&
+                setWesternSurnameOrderSettingResult.RetCode != 2 &&
+                setWesternSurnameOrderSettingResult.RetCode != 3 &&
+                setWesternSurnameOrderSettingResult.RetCode != 14) ||
+                setWesternSurnameOrderSettingResult.RetCode == 501))
             {
                 try
                 {
@@ -3580,13 +3580,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    setAsianSurnameOrderSettingResult = g_NormalUserSettingService.SetWesternSurnameOrderSetting(strToken, strNameOrder, out globalData);
+                    setWesternSurnameOrderSettingResult = g_NormalUserSettingService.SetWesternSurnameOrderSetting(strToken, strNameOrder, out globalData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return setAsianSurnameOrderSettingResult;
+            return setWesternSurnameOrderSettingResult;
         }
 
         public WebApiResult Setidentificationresultsetting(String strToken, String stridentificationResult, out GlobalData globalData)
@@ -4423,14 +4423,14 @@ namespace WebApiLib
 
         public WebApiResult SendQContactzEmailSecurityCode(string strToken, string account, string password)
         {
-            WebApiResult SetQContactzAccountResult = new WebApiResult();
+            WebApiResult SendQContactzEmailSecurityCodeResult = new WebApiResult();
             int iRetryCnt = 0;
-            while (SetQContactzAccountResult.Success == false &&
-            (!(SetQContactzAccountResult.RetCode != 0 &&
-                SetQContactzAccountResult.RetCode != 2 &&
-                SetQContactzAccountResult.RetCode != 3 &&
-                SetQContactzAccountResult.RetCode != 14) ||
-                SetQContactzAccountResult.RetCode == 501))
+            while (SendQContactzEmailSecurityCodeResult.Success == false &&
+            (!(SendQContactzEmailSecurityCodeResult.RetCode != 0 &&
+                SendQContactzEmailSecurityCodeResult.RetCode != 2 &&
+                SendQContactzEmailSecurityCodeResult.RetCode != 3 &&
+                SendQContactzEmailSecurityCodeResult.RetCode != 14) ||
+                SendQContactzEmailSecurityCodeResult.RetCode == 501))
             {
                 try
                 {
@@ -4439,13 +4439,13 @@ namespace WebApiLib
                         break;
                     }
                     iRetryCnt++;
-                    SetQContactzAccountResult = g_NormalUserSettingService.SendQContactzEmailSecurityCode(strToken, account, password);
+                    SendQContactzEmailSecurityCodeResult = g_NormalUserSettingService.SendQContactzEmailSecurityCode(strToken, account, password);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return SetQContactzAccountResult;
+            return SendQContactzEmailSecurityCodeResult;
         }
 
         public WebApiResult SetQContactzExportMode(String strToken, CONTACTSERVEREXPORTMODE exportMode)
