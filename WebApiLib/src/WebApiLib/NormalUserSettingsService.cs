@@ -1575,10 +1575,9 @@ namespace WebApiLib
             {
 
                 // 建立要連線的 URL
-                string strCreateURL = strURL + WebApiUrl.normal_user_settings.GetProperty;
+                string strGetURL = strURL + WebApiUrl.normal_user_settings.GetProperty + systemProperty.ToString();
 
                 // 建立 Request
-                string strGetURL = strURL + WebApiUrl.normal_user_settings.GetProperty + systemProperty.ToString();
                 WebRequest req = WebRequest.Create(strGetURL);
                 req.ContentType = "application/json";
                 req.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json;charset=UTF-8");
