@@ -1138,7 +1138,7 @@ namespace WebApiLib
             return wResult;
         }
 
-        public WebApiResult SetAsianSurnameOrderSetting(string strToken, string strEnable, out GlobalData globalData)
+        public WebApiResult SetAsianSurnameOrderSetting(string strToken, string strNameOrder, out GlobalData globalData)
         {
             globalData = null;
 
@@ -1161,7 +1161,7 @@ namespace WebApiLib
 
                 // 注意 Post 並非是把 Request 丟到 Request Header 裡面, 而是有另一個 Stream.
                 // http://www.c-sharpcorner.com/UploadFile/rmcochran/how-to-http-post-in-C-Sharp/
-                string postdata = "nameOrder=" + strEnable;
+                string postdata = "nameOrder=" + strNameOrder;
 
                 // convert string to byte 
                 byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(postdata);
@@ -1575,10 +1575,9 @@ namespace WebApiLib
             {
 
                 // 建立要連線的 URL
-                string strCreateURL = strURL + WebApiUrl.normal_user_settings.GetProperty;
+                string strGetURL = strURL + WebApiUrl.normal_user_settings.GetProperty + systemProperty.ToString();
 
                 // 建立 Request
-                string strGetURL = strURL + WebApiUrl.normal_user_settings.GetProperty + systemProperty.ToString();
                 WebRequest req = WebRequest.Create(strGetURL);
                 req.ContentType = "application/json";
                 req.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json;charset=UTF-8");
@@ -2292,7 +2291,7 @@ namespace WebApiLib
             return wResult;
         }
 
-        public WebApiResult UpdateContactServerAccessToken(string strToken, updateContactServerAccessTokenObj setContactServerSettingsObj, out GlobalData globalData)
+        public WebApiResult UpdateContactServerAccessToken(string strToken, updateContactServerAccessTokenObj accessTokenObj, out GlobalData globalData)
         {
             globalData = null;
 
@@ -2315,7 +2314,7 @@ namespace WebApiLib
 
                 // 注意 Post 並非是把 Request 丟到 Request Header 裡面, 而是有另一個 Stream.
                 // http://www.c-sharpcorner.com/UploadFile/rmcochran/how-to-http-post-in-C-Sharp/
-                string postdata = JsonConvert.SerializeObject(setContactServerSettingsObj);
+                string postdata = JsonConvert.SerializeObject(accessTokenObj);
 
                 // convert string to byte 
                 byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(postdata);
