@@ -305,9 +305,8 @@ namespace WebApiServer
             return parsed;
         }
 
-        // The parts of create_with_image's multipart body, by name. The service ends every part with the closing marker
-        // "--boundary--" and writes `name="frontImage" ; filename=...`, so a standard reader stops after the first part:
-        // the raw body is split at each boundary instead.
+        // The parts of create_with_image's multipart body, by name, read as the server reads them: the closing marker
+        // "--boundary--" ends the body (RFC 2046), where ASP.NET's reader would read on past it. The raw body is split at each boundary.
         private static Dictionary<string, byte[]> ContactParts(Call call)
         {
             var parts = new Dictionary<string, byte[]>();
@@ -315,7 +314,7 @@ namespace WebApiServer
             var boundary = Encoding.ASCII.GetBytes("--" + HeaderUtilities.RemoveQuotes(type.Boundary).Value);
             var raw = call.RawBody;
             int at = raw.AsSpan().IndexOf(boundary);
-            while (at >= 0)
+            while (at >= 0 && !raw.AsSpan(at + boundary.Length).StartsWith("--"u8))
             {
                 int from = at + boundary.Length;
                 int next = raw.AsSpan(from).IndexOf(boundary);

@@ -118,6 +118,7 @@ namespace WebApiLib
                                   "\r\nContent-Disposition: form-data; name=\"contactCreationVo\"" + "\r\n\r\n";
                 string str2 = JsonConvert.SerializeObject((object)contactWithImageData);
                 string str3 = "\r\n--" + boundary + "--";
+                string partEnd = "\r\n";
                 string v = "--" + boundary +
                            "\r\nContent-Disposition: form-data; name=\"frontImage\" ; filename=\"" +
                            Path.GetFileName(strFrontImage) + "\"" + "\r\n\r\n";
@@ -131,16 +132,16 @@ namespace WebApiLib
                                   Path.GetFileName(strLogoImage) + "\"" + "\r\n\r\n";
                 var fileInfo3 = new FileInfo(strLogoImage);
                 int str3Length = Encoding.UTF8.GetByteCount(str3);
-                httpWebRequest.ContentLength = Encoding.UTF8.GetByteCount(message1) + Encoding.UTF8.GetByteCount(str2) + str3Length + Encoding.UTF8.GetByteCount(v) +
-                                               fileInfo.Length + str3Length +
-                                               Encoding.UTF8.GetByteCount(message2) + fileInfo2.Length + str3Length +
+                httpWebRequest.ContentLength = Encoding.UTF8.GetByteCount(message1) + Encoding.UTF8.GetByteCount(str2) + partEnd.Length + Encoding.UTF8.GetByteCount(v) +
+                                               fileInfo.Length + partEnd.Length +
+                                               Encoding.UTF8.GetByteCount(message2) + fileInfo2.Length + partEnd.Length +
                                                Encoding.UTF8.GetByteCount(logo) + fileInfo3.Length + str3Length;
                 Stream requestStream = httpWebRequest.GetRequestStream();
                 byte[] bytes1 = Encoding.UTF8.GetBytes(message1);
                 requestStream.Write(bytes1, 0, bytes1.Length);
                 byte[] bytes2 = Encoding.UTF8.GetBytes(str2);
                 requestStream.Write(bytes2, 0, bytes2.Length);
-                byte[] bytes3 = Encoding.UTF8.GetBytes(str3);
+                byte[] bytes3 = Encoding.UTF8.GetBytes(partEnd);
                 requestStream.Write(bytes3, 0, bytes3.Length);
                 byte[] bytes4 = Encoding.UTF8.GetBytes(v);
                 requestStream.Write(bytes4, 0, bytes4.Length);
@@ -155,7 +156,7 @@ namespace WebApiLib
                         requestStream.Write(buffer, 0, count);
                 }
 
-                byte[] bytes5 = Encoding.UTF8.GetBytes(str3);
+                byte[] bytes5 = Encoding.UTF8.GetBytes(partEnd);
                 requestStream.Write(bytes5, 0, bytes5.Length);
                 byte[] bytes6 = Encoding.UTF8.GetBytes(message2);
                 requestStream.Write(bytes6, 0, bytes6.Length);
@@ -169,7 +170,7 @@ namespace WebApiLib
                         requestStream.Write(buffer, 0, count);
                 }
 
-                byte[] bytes7 = Encoding.UTF8.GetBytes(str3);
+                byte[] bytes7 = Encoding.UTF8.GetBytes(partEnd);
                 requestStream.Write(bytes7, 0, bytes7.Length);
                 byte[] bytes8 = Encoding.UTF8.GetBytes(logo);
                 requestStream.Write(bytes8, 0, bytes8.Length);
