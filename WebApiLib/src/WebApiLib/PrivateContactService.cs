@@ -116,14 +116,14 @@ namespace WebApiLib
                 httpWebRequest.Headers.Add("X-Auth-Token:" + strToken);
                 string message1 = "--" + boundary +
                                   "\r\nContent-Disposition: form-data; name=\"contactCreationVo\"" + "\r\n\r\n";
-                string str2 = JsonConvert.SerializeObject((object)contactWithImageData);
-                string str3 = "\r\n--" + boundary + "--";
+                string strPostData = JsonConvert.SerializeObject((object)contactWithImageData);
+                string closing = "\r\n--" + boundary + "--";
                 string partEnd = "\r\n";
-                string v = "--" + boundary +
+                string front = "--" + boundary +
                            "\r\nContent-Disposition: form-data; name=\"frontImage\" ; filename=\"" +
                            Path.GetFileName(strFrontImage) + "\"" + "\r\n\r\n";
                 var fileInfo = new FileInfo(strFrontImage);
-                string message2 = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"rearImage\" ; filename=\"" +
+                string rear = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"rearImage\" ; filename=\"" +
                           Path.GetFileName(strRearImage) +
                           "\"" + "\r\n\r\n";
                 var fileInfo2 = new FileInfo(strRearImage);
@@ -131,19 +131,19 @@ namespace WebApiLib
                                   "\r\nContent-Disposition: form-data; name=\"logoImage\" ; filename=\"" +
                                   Path.GetFileName(strLogoImage) + "\"" + "\r\n\r\n";
                 var fileInfo3 = new FileInfo(strLogoImage);
-                int str3Length = Encoding.UTF8.GetByteCount(str3);
-                httpWebRequest.ContentLength = Encoding.UTF8.GetByteCount(message1) + Encoding.UTF8.GetByteCount(str2) + partEnd.Length + Encoding.UTF8.GetByteCount(v) +
+                int closingLength = Encoding.UTF8.GetByteCount(closing);
+                httpWebRequest.ContentLength = Encoding.UTF8.GetByteCount(message1) + Encoding.UTF8.GetByteCount(strPostData) + partEnd.Length + Encoding.UTF8.GetByteCount(front) +
                                                fileInfo.Length + partEnd.Length +
-                                               Encoding.UTF8.GetByteCount(message2) + fileInfo2.Length + partEnd.Length +
-                                               Encoding.UTF8.GetByteCount(logo) + fileInfo3.Length + str3Length;
+                                               Encoding.UTF8.GetByteCount(rear) + fileInfo2.Length + partEnd.Length +
+                                               Encoding.UTF8.GetByteCount(logo) + fileInfo3.Length + closingLength;
                 Stream requestStream = httpWebRequest.GetRequestStream();
                 byte[] bytes1 = Encoding.UTF8.GetBytes(message1);
                 requestStream.Write(bytes1, 0, bytes1.Length);
-                byte[] bytes2 = Encoding.UTF8.GetBytes(str2);
+                byte[] bytes2 = Encoding.UTF8.GetBytes(strPostData);
                 requestStream.Write(bytes2, 0, bytes2.Length);
                 byte[] bytes3 = Encoding.UTF8.GetBytes(partEnd);
                 requestStream.Write(bytes3, 0, bytes3.Length);
-                byte[] bytes4 = Encoding.UTF8.GetBytes(v);
+                byte[] bytes4 = Encoding.UTF8.GetBytes(front);
                 requestStream.Write(bytes4, 0, bytes4.Length);
                 using (FileStream fileStream = new FileStream(strFrontImage, FileMode.Open, FileAccess.Read,
                     FileShare.ReadWrite))
@@ -158,7 +158,7 @@ namespace WebApiLib
 
                 byte[] bytes5 = Encoding.UTF8.GetBytes(partEnd);
                 requestStream.Write(bytes5, 0, bytes5.Length);
-                byte[] bytes6 = Encoding.UTF8.GetBytes(message2);
+                byte[] bytes6 = Encoding.UTF8.GetBytes(rear);
                 requestStream.Write(bytes6, 0, bytes6.Length);
                 using (FileStream fileStream = new FileStream(strRearImage, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -184,7 +184,7 @@ namespace WebApiLib
                         requestStream.Write(buffer, 0, count);
                 }
 
-                byte[] bytes9 = Encoding.UTF8.GetBytes(str3);
+                byte[] bytes9 = Encoding.UTF8.GetBytes(closing);
                 requestStream.Write(bytes9, 0, bytes9.Length);
 
                 try
@@ -1850,9 +1850,9 @@ namespace WebApiLib
 
             return webApiResult;
         }
-        public WebApiResult GetByGuidList(string strToken, PageSendResult pageSendResult, out PageResponseResult getNoticeList)
+        public WebApiResult GetByGuidList(string strToken, PageSendResult pageSendResult, out PageResponseResult pageResponseResult)
         {
-            getNoticeList = null;
+            pageResponseResult = null;
             var webApiResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
                 (se, cert, chain, sslerror) => { return sslerror == SslPolicyErrors.None; };
@@ -1883,10 +1883,10 @@ namespace WebApiLib
                     if (streamReader != null)
                     {
                         string res = streamReader.ReadToEnd();
-                        getNoticeList = JsonConvert.DeserializeObject<PageResponseResult>(res);
-                        webApiResult.Success = getNoticeList.errorCode == (int)ERRORCODE.SUCCESS;
-                        webApiResult.RetCode = getNoticeList.errorCode;
-                        webApiResult.RetMsg = getNoticeList.message;
+                        pageResponseResult = JsonConvert.DeserializeObject<PageResponseResult>(res);
+                        webApiResult.Success = pageResponseResult.errorCode == (int)ERRORCODE.SUCCESS;
+                        webApiResult.RetCode = pageResponseResult.errorCode;
+                        webApiResult.RetMsg = pageResponseResult.message;
                         webApiResult.RowData = res;
                     }
                 }

@@ -384,9 +384,9 @@ namespace WebApiLib
             }
             return retResult;
         }
-        public WebApiResult setContactsOwner(string strToken, SetOwnerofContacts vSetOwnerofContacts, out ContactSetCategoriesResult globalData)
+        public WebApiResult setContactsOwner(string strToken, SetOwnerofContacts vSetOwnerofContacts, out ContactSetCategoriesResult contactSetCategoriesResult)
         {
-            globalData = null;
+            contactSetCategoriesResult = null;
             WebApiResult retResult = new WebApiResult();
             ServicePointManager.ServerCertificateValidationCallback =
                                         (sender, certificate, chain, sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; };
@@ -417,10 +417,10 @@ namespace WebApiLib
                     if (sr != null)
                     {
                         string returnResult = sr.ReadToEnd();
-                        globalData = Newtonsoft.Json.JsonConvert.DeserializeObject<ContactSetCategoriesResult>(returnResult);
-                        retResult.Success = (globalData.errorCode == (int)ERRORCODE.SUCCESS) ? true : false;
-                        retResult.RetCode = globalData.errorCode;
-                        retResult.RetMsg = globalData.message;
+                        contactSetCategoriesResult = Newtonsoft.Json.JsonConvert.DeserializeObject<ContactSetCategoriesResult>(returnResult);
+                        retResult.Success = (contactSetCategoriesResult.errorCode == (int)ERRORCODE.SUCCESS) ? true : false;
+                        retResult.RetCode = contactSetCategoriesResult.errorCode;
+                        retResult.RetMsg = contactSetCategoriesResult.message;
                         retResult.RowData = returnResult;
                     }
                 }

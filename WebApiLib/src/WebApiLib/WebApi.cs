@@ -1574,10 +1574,10 @@ namespace WebApiLib
             return setLastNoticeViewedResult;
         }
 
-        public WebApiResult GetByGuidList(String strToken, PageSendResult pageSendResult, out PageResponseResult getNoticeList)
+        public WebApiResult GetByGuidList(String strToken, PageSendResult pageSendResult, out PageResponseResult pageResponseResult)
         {
             WebApiResult getByGuidListResult = new WebApiResult();
-            getNoticeList = new PageResponseResult();
+            pageResponseResult = new PageResponseResult();
             int iRetryCnt = 0;
             while (getByGuidListResult.Success == false &&
           (!(getByGuidListResult.RetCode != 0 &&
@@ -1594,7 +1594,7 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getByGuidListResult = g_PrivateContactService.GetByGuidList(strToken, pageSendResult, out getNoticeList);
+                    getByGuidListResult = g_PrivateContactService.GetByGuidList(strToken, pageSendResult, out pageResponseResult);
                 }
                 catch (Exception)
                 {
@@ -1748,10 +1748,10 @@ namespace WebApiLib
             return getContactNumberSharedByAllResult;
         }
 
-        public WebApiResult SetContactsOwner(String strToken, SetOwnerofContacts SetOwnerofContacts, out ContactSetCategoriesResult globalData)
+        public WebApiResult SetContactsOwner(String strToken, SetOwnerofContacts SetOwnerofContacts, out ContactSetCategoriesResult contactSetCategoriesResult)
         {
             WebApiResult setContactsOwnerResult = new WebApiResult();
-            globalData = new ContactSetCategoriesResult();
+            contactSetCategoriesResult = new ContactSetCategoriesResult();
             int iRetryCnt = 0;
             while (setContactsOwnerResult.Success == false &&
           (!(setContactsOwnerResult.RetCode != 0 &&
@@ -1768,7 +1768,7 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    setContactsOwnerResult = g_PublicContactService.setContactsOwner(strToken, SetOwnerofContacts, out globalData);
+                    setContactsOwnerResult = g_PublicContactService.setContactsOwner(strToken, SetOwnerofContacts, out contactSetCategoriesResult);
                 }
                 catch (Exception)
                 {
@@ -3817,15 +3817,15 @@ namespace WebApiLib
         }
         public WebApiResult SearchPublicContactbyKeywordSorted(String strToken, string strKeyWord, int iPage, int iPageSize, ContactsimpleinfoSortField acontactsimpleinfoSortField, SortDirection asortDirection, out SearchPublicContactbyKeywordSortedResult SearchPublicContactbyKeywordSortedResult)
         {
-            WebApiResult GetSalesforceOAuthTokenResult = new WebApiResult();
+            WebApiResult searchByKeywordResult = new WebApiResult();
             SearchPublicContactbyKeywordSortedResult = new SearchPublicContactbyKeywordSortedResult();
             int iRetryCnt = 0;
-            while (GetSalesforceOAuthTokenResult.Success == false &&
-          (!(GetSalesforceOAuthTokenResult.RetCode != 0 &&
-                GetSalesforceOAuthTokenResult.RetCode != 2 &&
-                GetSalesforceOAuthTokenResult.RetCode != 3 &&
-                GetSalesforceOAuthTokenResult.RetCode != 14) ||
-                GetSalesforceOAuthTokenResult.RetCode == 501))
+            while (searchByKeywordResult.Success == false &&
+          (!(searchByKeywordResult.RetCode != 0 &&
+                searchByKeywordResult.RetCode != 2 &&
+                searchByKeywordResult.RetCode != 3 &&
+                searchByKeywordResult.RetCode != 14) ||
+                searchByKeywordResult.RetCode == 501))
             {
                 try
                 {
@@ -3835,13 +3835,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    GetSalesforceOAuthTokenResult = g_NormalSearch.SearchPublicContactbyKeywordSorted(strToken, strKeyWord,iPage,iPageSize,acontactsimpleinfoSortField, asortDirection ,out SearchPublicContactbyKeywordSortedResult);
+                    searchByKeywordResult = g_NormalSearch.SearchPublicContactbyKeywordSorted(strToken, strKeyWord,iPage,iPageSize,acontactsimpleinfoSortField, asortDirection ,out SearchPublicContactbyKeywordSortedResult);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return GetSalesforceOAuthTokenResult;
+            return searchByKeywordResult;
         }
         public WebApiResult GetOneLayerList(String strToken, string AccountGUID, string parentCategoryGuid, bool needMarkHasChild, out GetOneLayerListResult getOneLayerListResult)
         {
@@ -4337,15 +4337,15 @@ namespace WebApiLib
 
         public WebApiResult SearchContact(String strToken, SearchContactVo aSearchContactVo, out SearchContactResult resultData)
         {
-            WebApiResult SearchContactResult = new WebApiResult();
+            WebApiResult searchContactResult = new WebApiResult();
             resultData = new SearchContactResult();
             int iRetryCnt = 0;
-            while (SearchContactResult.Success == false &&
-            (!(SearchContactResult.RetCode != 0 &&
-                SearchContactResult.RetCode != 2 &&
-                SearchContactResult.RetCode != 3 &&
-                SearchContactResult.RetCode != 14) ||
-                SearchContactResult.RetCode == 501))
+            while (searchContactResult.Success == false &&
+            (!(searchContactResult.RetCode != 0 &&
+                searchContactResult.RetCode != 2 &&
+                searchContactResult.RetCode != 3 &&
+                searchContactResult.RetCode != 14) ||
+                searchContactResult.RetCode == 501))
             {
                 try
                 {
@@ -4355,13 +4355,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    SearchContactResult = g_AdvancedSearchService.SearchContact(strToken, aSearchContactVo, out resultData);
+                    searchContactResult = g_AdvancedSearchService.SearchContact(strToken, aSearchContactVo, out resultData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return SearchContactResult;
+            return searchContactResult;
         }
 
         public WebApiResult getAllRegistry(String strToken, out getAllRegistryResult agetAllRegistryResult)
