@@ -116,7 +116,7 @@ namespace WebApiLib
                 httpWebRequest.Headers.Add("X-Auth-Token:" + strToken);
                 string message1 = "--" + boundary +
                                   "\r\nContent-Disposition: form-data; name=\"contactCreationVo\"" + "\r\n\r\n";
-                string strPostData = JsonConvert.SerializeObject((object)contactWithImageData);
+                string strPostData = JsonConvert.SerializeObject(contactWithImageData);
                 string closing = "\r\n--" + boundary + "--";
                 string partEnd = "\r\n";
                 string front = "--" + boundary +
@@ -1407,7 +1407,7 @@ namespace WebApiLib
 
                 FileInfo fileInfo = new FileInfo(strFilePath);
 
-                httpWebRequest.ContentLength = (long) (Encoding.UTF8.GetByteCount(message1) + Encoding.UTF8.GetByteCount(message2) + fileInfo.Length);
+                httpWebRequest.ContentLength = Encoding.UTF8.GetByteCount(message1) + Encoding.UTF8.GetByteCount(message2) + fileInfo.Length;
                 Stream requestStream = httpWebRequest.GetRequestStream();
                 byte[] bytes1 = Encoding.UTF8.GetBytes(message1);
                 requestStream.Write(bytes1, 0, bytes1.Length);
