@@ -66,6 +66,9 @@ namespace WebApiLib.Tests
             Assert.True(europe.data.hasChildren);
             Assert.True(server.Api.GetByName(token, "Paris", guid, europe.data.guid, out var paris).Success);
             Assert.Equal(deepest, paris.data.guid);
+            var rd = Path(token, "R&D");
+            Assert.True(server.Api.GetByName(token, "R&D", guid, null, out var found).Success);
+            Assert.Equal(rd, found.data.guid);
         }
 
         [Fact]
@@ -89,6 +92,8 @@ namespace WebApiLib.Tests
             Assert.True(api.GetToggledList(token, out var toggled).Success);
             Assert.Equal(new[] { d, a }, toggled.data.Select(x => x.guid));
             Assert.All(toggled.data, x => Assert.True(x.isToggled));
+            Assert.True(api.UpdateCategoryName(token, b, "R&D", out _).Success);
+            Assert.Equal(new[] { "R&D" }, Layer(token, guid, a).Select(x => x.name));
         }
 
         [Fact]

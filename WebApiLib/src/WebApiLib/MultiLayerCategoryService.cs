@@ -616,7 +616,7 @@ namespace WebApiLib {
             webApiResult.Success = false;
             try {
                 string getData = strURL + WebApiUrl.multi_layer_category.UpdateCategoryName;
-                string sData = string.Format("categoryGuid={0}&categoryName={1}", categoryGuid, categoryName);
+                string sData = string.Format("categoryGuid={0}&categoryName={1}", categoryGuid, WebUtility.UrlEncode(categoryName));
                 CommonMethod.QueryDataUri(ref getData, sData);
 
                 WebRequest wr = null;
@@ -699,7 +699,7 @@ namespace WebApiLib {
             webApiResult.Success = false;
             try {
                 string getData = strURL + WebApiUrl.multi_layer_category.GetByName;
-                string sData = string.Format("categoryName={0}&categoryOwnerGuid={1}&parentCategoryGuid={2}", categoryName, categoryOwnerGuid, parentCategoryGuid);
+                string sData = string.Format("categoryName={0}&categoryOwnerGuid={1}&parentCategoryGuid={2}", WebUtility.UrlEncode(categoryName), categoryOwnerGuid, parentCategoryGuid);
                 CommonMethod.QueryDataUri(ref getData, sData);
 
                 WebRequest wr = null;
