@@ -12,6 +12,9 @@ namespace WebApiLib.Tests
 
         private static string T(DateTime time) => time.ToString("yyyy-MM-dd HH:mm:ss.fff");
 
+        // The same time in ISO 8601 with an offset (+08:00).
+        private static string Iso(DateTime time) => new DateTimeOffset(time).ToOffset(TimeSpan.FromHours(8)).ToString("o");
+
         // A new account signed in on two devices: (phone token, pc token, account guid).
         private (string phone, string pc, string guid) TwoDevices()
         {
@@ -208,6 +211,8 @@ namespace WebApiLib.Tests
             Assert.True(api.DeleteContact(token, guid, account, out _).Success);
             Assert.True(api.IsNeedFullSync(token, received, out var emptied).Success);
             Assert.Equal("true", emptied.data);
+            Assert.True(api.IsNeedFullSync(token, Iso(DateTime.Now.AddMinutes(-1)), out var emptiedIso).Success);
+            Assert.Equal("true", emptiedIso.data);
             Assert.True(api.IsNeedFullSync(token, T(DateTime.Now.AddMinutes(1)), out var known).Success);
             Assert.Equal("false", known.data);
         }
@@ -221,6 +226,8 @@ namespace WebApiLib.Tests
             Assert.Equal("true", older.data);
             Assert.True(api.IsNeedRestore(token, T(DateTime.Now.AddDays(1)), out var newer).Success);
             Assert.Equal("false", newer.data);
+            Assert.True(api.IsNeedRestore(token, Iso(DateTime.Now.AddDays(-1)), out var olderIso).Success);
+            Assert.Equal("true", olderIso.data);
             Assert.Equal(422, api.IsNeedRestore(token, "never", out _).RetCode);
         }
     }

@@ -1120,7 +1120,7 @@ namespace WebApiLib
             webApiResult.Success = false;
             try
             {
-                string strReq = strURL + WebApiUrl.Sync.IsNeedRestore + DBBuildTime;
+                string strReq = strURL + WebApiUrl.Sync.IsNeedRestore + WebUtility.UrlEncode(DBBuildTime);
 
                 //1、创建Request
                 WebRequest webRequest = WebRequest.Create(strReq);
@@ -1198,7 +1198,7 @@ namespace WebApiLib
             webApiResult.Success = false;
             try
             {
-                string strReq = strURL + WebApiUrl.Sync.IsNeedFullSync + ContactLastRecTime;
+                string strReq = strURL + WebApiUrl.Sync.IsNeedFullSync + WebUtility.UrlEncode(ContactLastRecTime);
 
                 //1、创建Request
                 WebRequest webRequest = WebRequest.Create(strReq);
