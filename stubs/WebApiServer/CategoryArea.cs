@@ -16,15 +16,20 @@ namespace WebApiServer
             });
             app.Map(this, "/api/multi_layer_category/get_one_layer_list", call =>
             {
+                call.Account.ToString();
                 var owner = KnownAccount(call.Required("accountGuid"));
                 var parent = Parent(owner.Guid, call.Param("parentCategoryGuid"));
                 bool mark = string.Equals(call.Param("needMarkHasChild"), "true", StringComparison.OrdinalIgnoreCase);
                 return Api.Ok(Children(owner.Guid, parent).Select(c => Layer(c, mark)).ToList());
             });
             app.Map(this, "/api/multi_layer_category/get_all_by_account", call =>
-                Api.Ok(Tree(KnownAccount(call.Required("accountGuid")).Guid, null).Select(c => Layer(c, true)).ToList()));
+            {
+                call.Account.ToString();
+                return Api.Ok(Tree(KnownAccount(call.Required("accountGuid")).Guid, null).Select(c => Layer(c, true)).ToList());
+            });
             app.Map(this, "/api/multi_layer_category/get_list_for_move", call =>
             {
+                call.Account.ToString();
                 var owner = KnownAccount(call.Required("accountGuid"));
                 var moved = OwnedCategory(owner.Guid, call.Required("movedCategoryGuid"));
                 var left = Tree(owner.Guid, moved.Guid).ToHashSet();
@@ -37,8 +42,9 @@ namespace WebApiServer
             });
             app.Map(this, "/api/multi_layer_category/get_by_name", call =>
             {
+                var caller = call.Account;
                 var name = CategoryName(call.Required("categoryName"));
-                var owner = string.IsNullOrEmpty(call.Param("categoryOwnerGuid")) ? call.Account : KnownAccount(call.Param("categoryOwnerGuid"));
+                var owner = string.IsNullOrEmpty(call.Param("categoryOwnerGuid")) ? caller : KnownAccount(call.Param("categoryOwnerGuid"));
                 var found = Children(owner.Guid, Parent(owner.Guid, call.Param("parentCategoryGuid"))).FirstOrDefault(c => c.Name == name);
                 if (found == null) throw new ApiException(404, "No category named " + name + " there.");
                 return Api.Ok(new GetByNameResult.Data
