@@ -3874,15 +3874,15 @@ namespace WebApiLib
 
         public WebApiResult AddOrSetCategoriesMultiLayer(String strToken, CategoriesMultiLayerVo aCategoriesMultiLayerVo, out CategoriesMultiLayerResult getCategoriesMultiLayerResult)
         {
-            WebApiResult GetOneLayerListResult = new WebApiResult();
+            WebApiResult addOrSetCategoriesMultiLayerResult = new WebApiResult();
             getCategoriesMultiLayerResult = new CategoriesMultiLayerResult();
             int iRetryCnt = 0;
-            while (GetOneLayerListResult.Success == false &&
-            (!(GetOneLayerListResult.RetCode != 0 &&
-                GetOneLayerListResult.RetCode != 2 &&
-                GetOneLayerListResult.RetCode != 3 &&
-                GetOneLayerListResult.RetCode != 14) ||
-                GetOneLayerListResult.RetCode == 501))
+            while (addOrSetCategoriesMultiLayerResult.Success == false &&
+            (!(addOrSetCategoriesMultiLayerResult.RetCode != 0 &&
+                addOrSetCategoriesMultiLayerResult.RetCode != 2 &&
+                addOrSetCategoriesMultiLayerResult.RetCode != 3 &&
+                addOrSetCategoriesMultiLayerResult.RetCode != 14) ||
+                addOrSetCategoriesMultiLayerResult.RetCode == 501))
             {
                 try
                 {
@@ -3892,13 +3892,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    GetOneLayerListResult = g_MultiLayerCategoryService.AddOrSetCategoriesMultiLayer(strToken, aCategoriesMultiLayerVo, out getCategoriesMultiLayerResult);
+                    addOrSetCategoriesMultiLayerResult = g_MultiLayerCategoryService.AddOrSetCategoriesMultiLayer(strToken, aCategoriesMultiLayerVo, out getCategoriesMultiLayerResult);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return GetOneLayerListResult;
+            return addOrSetCategoriesMultiLayerResult;
         }
 
         public WebApiResult CreateCategory(String strToken, CreateCategoryVo aCreateCategoryVo,out CreateCateResult aGlobalData)
@@ -4076,15 +4076,15 @@ namespace WebApiLib
 
         public WebApiResult GetContactsSharedByCategory(String strToken, GetContactsSharedByCategoryVo aGetContactsSharedByCategoryVo , out GetContactsSharedByCategoryResult resultData)
         {
-            WebApiResult GetContactsSharedByAccountUncategoryResult = new WebApiResult();
+            WebApiResult getContactsSharedByCategoryResult = new WebApiResult();
             resultData = new GetContactsSharedByCategoryResult();
             int iRetryCnt = 0;
-            while (GetContactsSharedByAccountUncategoryResult.Success == false &&
-            (!(GetContactsSharedByAccountUncategoryResult.RetCode != 0 &&
-                GetContactsSharedByAccountUncategoryResult.RetCode != 2 &&
-                GetContactsSharedByAccountUncategoryResult.RetCode != 3 &&
-                GetContactsSharedByAccountUncategoryResult.RetCode != 14) ||
-                GetContactsSharedByAccountUncategoryResult.RetCode == 501))
+            while (getContactsSharedByCategoryResult.Success == false &&
+            (!(getContactsSharedByCategoryResult.RetCode != 0 &&
+                getContactsSharedByCategoryResult.RetCode != 2 &&
+                getContactsSharedByCategoryResult.RetCode != 3 &&
+                getContactsSharedByCategoryResult.RetCode != 14) ||
+                getContactsSharedByCategoryResult.RetCode == 501))
             {
                 try
                 {
@@ -4094,13 +4094,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    GetContactsSharedByAccountUncategoryResult = g_MultiLayerCategoryService.GetContactsSharedByCategory(strToken, aGetContactsSharedByCategoryVo , out resultData);
+                    getContactsSharedByCategoryResult = g_MultiLayerCategoryService.GetContactsSharedByCategory(strToken, aGetContactsSharedByCategoryVo , out resultData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return GetContactsSharedByAccountUncategoryResult;
+            return getContactsSharedByCategoryResult;
         }
 
         public WebApiResult GetListForMove(String strToken, string accountGuid, string movedCategoryGuid, out GetOneLayerListResult resultData)
@@ -4192,15 +4192,15 @@ namespace WebApiLib
 
         public WebApiResult SetOrderForToggledCategories(String strToken, SetOrderForToggledCategoriesVo setOrderForToggledCategoriesVo, out GlobalData resultData)
         {
-            WebApiResult CategorymoveResult = new WebApiResult();
+            WebApiResult setOrderForToggledCategoriesResult = new WebApiResult();
             resultData = new GlobalData();
             int iRetryCnt = 0;
-            while (CategorymoveResult.Success == false &&
-            (!(CategorymoveResult.RetCode != 0 &&
-                CategorymoveResult.RetCode != 2 &&
-                CategorymoveResult.RetCode != 3 &&
-                CategorymoveResult.RetCode != 14) ||
-                CategorymoveResult.RetCode == 501))
+            while (setOrderForToggledCategoriesResult.Success == false &&
+            (!(setOrderForToggledCategoriesResult.RetCode != 0 &&
+                setOrderForToggledCategoriesResult.RetCode != 2 &&
+                setOrderForToggledCategoriesResult.RetCode != 3 &&
+                setOrderForToggledCategoriesResult.RetCode != 14) ||
+                setOrderForToggledCategoriesResult.RetCode == 501))
             {
                 try
                 {
@@ -4210,13 +4210,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    CategorymoveResult = g_MultiLayerCategoryService.SetOrderForToggledCategories(strToken, setOrderForToggledCategoriesVo, out resultData);
+                    setOrderForToggledCategoriesResult = g_MultiLayerCategoryService.SetOrderForToggledCategories(strToken, setOrderForToggledCategoriesVo, out resultData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return CategorymoveResult;
+            return setOrderForToggledCategoriesResult;
         }
 
         public WebApiResult ToggleCategories(String strToken, ToggleCategoriesVo aToggleCategoriesVo, out GlobalData resultData)
@@ -4308,15 +4308,15 @@ namespace WebApiLib
 
         public WebApiResult GetByName(String strToken, String categoryName, String categoryOwnerGuid, String parentCategoryGuid, out GetByNameResult resultData)
         {
-            WebApiResult CreatWithLayersResult = new WebApiResult();
+            WebApiResult getByNameResult = new WebApiResult();
             resultData = new GetByNameResult();
             int iRetryCnt = 0;
-            while (CreatWithLayersResult.Success == false &&
-            (!(CreatWithLayersResult.RetCode != 0 &&
-                CreatWithLayersResult.RetCode != 2 &&
-                CreatWithLayersResult.RetCode != 3 &&
-                CreatWithLayersResult.RetCode != 14) ||
-                CreatWithLayersResult.RetCode == 501))
+            while (getByNameResult.Success == false &&
+            (!(getByNameResult.RetCode != 0 &&
+                getByNameResult.RetCode != 2 &&
+                getByNameResult.RetCode != 3 &&
+                getByNameResult.RetCode != 14) ||
+                getByNameResult.RetCode == 501))
             {
                 try
                 {
@@ -4326,13 +4326,13 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    CreatWithLayersResult = g_MultiLayerCategoryService.GetByName(strToken, categoryName, categoryOwnerGuid, parentCategoryGuid,out resultData);
+                    getByNameResult = g_MultiLayerCategoryService.GetByName(strToken, categoryName, categoryOwnerGuid, parentCategoryGuid,out resultData);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return CreatWithLayersResult;
+            return getByNameResult;
         }
 
         public WebApiResult SearchContact(String strToken, SearchContactVo aSearchContactVo, out SearchContactResult resultData)
