@@ -110,9 +110,9 @@ namespace WebApiLib {
             return webApiResult;
         }
 
-        public WebApiResult CreateCategory(string strToken, CreateCategoryVo aCreateCategoryVo, out CreateCateResult aGlobalData) {
+        public WebApiResult CreateCategory(string strToken, CreateCategoryVo aCreateCategoryVo, out CreateCateResult resultData) {
 
-            aGlobalData = new CreateCateResult();
+            resultData = new CreateCateResult();
             WebApiResult webApiResult = new WebApiResult();
 
             webApiResult.Success = false;
@@ -132,11 +132,11 @@ namespace WebApiLib {
 
                     if (sr != null) {
                         string sRtrun = sr.ReadToEnd();
-                        aGlobalData = JsonConvert.DeserializeObject<CreateCateResult>(sRtrun);
+                        resultData = JsonConvert.DeserializeObject<CreateCateResult>(sRtrun);
 
-                        webApiResult.Success = aGlobalData.errorCode == (int)ERRORCODE.SUCCESS;
-                        webApiResult.RetCode = aGlobalData.errorCode;
-                        webApiResult.RetMsg = (aGlobalData.message == "") ? ErrorProc.GetErrorMsg(aGlobalData.errorCode) : aGlobalData.message;
+                        webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
+                        webApiResult.RetCode = resultData.errorCode;
+                        webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
                         webApiResult.RowData = sRtrun;
                     }
                 }
@@ -193,9 +193,9 @@ namespace WebApiLib {
             return webApiResult;
         }
 
-        public WebApiResult GetAllByAccount(string strToken, string accountGuid, out GetOneLayerListResult aGetAllByAccountVo) {
+        public WebApiResult GetAllByAccount(string strToken, string accountGuid, out GetOneLayerListResult resultData) {
 
-            aGetAllByAccountVo = new GetOneLayerListResult();
+            resultData = new GetOneLayerListResult();
             WebApiResult webApiResult = new WebApiResult();
 
             webApiResult.Success = false;
@@ -214,11 +214,11 @@ namespace WebApiLib {
 
                     if (sr != null) {
                         string sRtrun = sr.ReadToEnd();
-                        aGetAllByAccountVo = JsonConvert.DeserializeObject<GetOneLayerListResult>(sRtrun);
+                        resultData = JsonConvert.DeserializeObject<GetOneLayerListResult>(sRtrun);
 
-                        webApiResult.Success = aGetAllByAccountVo.errorCode == (int)ERRORCODE.SUCCESS;
-                        webApiResult.RetCode = aGetAllByAccountVo.errorCode;
-                        webApiResult.RetMsg = (aGetAllByAccountVo.message == "") ? ErrorProc.GetErrorMsg(aGetAllByAccountVo.errorCode) : aGetAllByAccountVo.message;
+                        webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
+                        webApiResult.RetCode = resultData.errorCode;
+                        webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
                         webApiResult.RowData = sRtrun;
                     }
                 }

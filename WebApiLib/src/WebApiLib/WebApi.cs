@@ -3901,10 +3901,10 @@ namespace WebApiLib
             return addOrSetCategoriesMultiLayerResult;
         }
 
-        public WebApiResult CreateCategory(String strToken, CreateCategoryVo aCreateCategoryVo,out CreateCateResult aGlobalData)
+        public WebApiResult CreateCategory(String strToken, CreateCategoryVo aCreateCategoryVo,out CreateCateResult resultData)
         {
             WebApiResult createCategoryResult = new WebApiResult();
-            aGlobalData = new CreateCateResult();
+            resultData = new CreateCateResult();
             int iRetryCnt = 0;
             while (createCategoryResult.Success == false &&
             (!(createCategoryResult.RetCode != 0 &&
@@ -3921,7 +3921,7 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    createCategoryResult = g_MultiLayerCategoryService.CreateCategory(strToken, aCreateCategoryVo, out aGlobalData);
+                    createCategoryResult = g_MultiLayerCategoryService.CreateCategory(strToken, aCreateCategoryVo, out resultData);
                 }
                 catch (Exception)
                 {
@@ -3959,10 +3959,10 @@ namespace WebApiLib
             return deleteCategoryResult;
         }
 
-        public WebApiResult GetAllByAccount(String strToken, string accountGuid, out GetOneLayerListResult aGetAllByAccountVo)
+        public WebApiResult GetAllByAccount(String strToken, string accountGuid, out GetOneLayerListResult resultData)
         {
             WebApiResult getAllByAccountResult = new WebApiResult();
-            aGetAllByAccountVo = new GetOneLayerListResult();
+            resultData = new GetOneLayerListResult();
             int iRetryCnt = 0;
             while (getAllByAccountResult.Success == false &&
             (!(getAllByAccountResult.RetCode != 0 &&
@@ -3979,7 +3979,7 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getAllByAccountResult = g_MultiLayerCategoryService.GetAllByAccount(strToken, accountGuid, out aGetAllByAccountVo);
+                    getAllByAccountResult = g_MultiLayerCategoryService.GetAllByAccount(strToken, accountGuid, out resultData);
                 }
                 catch (Exception)
                 {
