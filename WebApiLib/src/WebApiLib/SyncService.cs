@@ -24,10 +24,10 @@ namespace WebApiLib
         }
 
         #region StartSync
-        public WebApiResult StartSync(string strToken, StartSyncData startSyncData, out StartSyncDataResult startSyncDateResult)
+        public WebApiResult StartSync(string strToken, StartSyncData startSyncData, out StartSyncDataResult startSyncDataResult)
         {
 
-            startSyncDateResult = null;
+            startSyncDataResult = null;
             var webApiResult = new WebApiResult();
             webApiResult.Success = false;
             try
@@ -54,10 +54,10 @@ namespace WebApiLib
                 {
                     StreamReader rspStream = new StreamReader(webResponse.GetResponseStream());
                     string backstr = rspStream.ReadToEnd();
-                    startSyncDateResult = JsonConvert.DeserializeObject<StartSyncDataResult>(backstr);
-                    webApiResult.Success = startSyncDateResult.errorCode == (int)ERRORCODE.SUCCESS;
-                    webApiResult.RetCode = startSyncDateResult.errorCode;
-                    webApiResult.RetMsg = startSyncDateResult.message;
+                    startSyncDataResult = JsonConvert.DeserializeObject<StartSyncDataResult>(backstr);
+                    webApiResult.Success = startSyncDataResult.errorCode == (int)ERRORCODE.SUCCESS;
+                    webApiResult.RetCode = startSyncDataResult.errorCode;
+                    webApiResult.RetMsg = startSyncDataResult.message;
                     webApiResult.RowData = backstr;
                 }
             }
@@ -640,7 +640,7 @@ namespace WebApiLib
         /// <param name="strContactGuid">联系人ID</param>
         /// <param name="syncContactGetDataResult"></param>
         /// <returns></returns>
-        public WebApiResult GetConatct(string strToken, string strContactGuid, out SyncContactGetDataResult syncContactGetDataResult)
+        public WebApiResult GetContact(string strToken, string strContactGuid, out SyncContactGetDataResult syncContactGetDataResult)
         {
 
             syncContactGetDataResult = null;
@@ -959,7 +959,7 @@ namespace WebApiLib
         /// <param name="strAccountGuid">用户GUID</param>
         /// <param name="globalData"></param>
         /// <returns></returns>
-        public WebApiResult SyncContactIsExit(string strToken, string strContactGuid, string strAccountGuid, out GlobalData globalData)
+        public WebApiResult SyncContactIsExist(string strToken, string strContactGuid, string strAccountGuid, out GlobalData globalData)
         {
 
             globalData = null;

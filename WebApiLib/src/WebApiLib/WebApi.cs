@@ -2043,7 +2043,7 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    getContactResult = g_SyncService.GetConatct(strToken, strContactGuid, out syncContactGetDataResult);
+                    getContactResult = g_SyncService.GetContact(strToken, strContactGuid, out syncContactGetDataResult);
                 }
                 catch (Exception)
                 {
@@ -2145,7 +2145,7 @@ namespace WebApiLib
                     }
 
                     iRetryCnt++;
-                    syncContactIsExitResult = g_SyncService.SyncContactIsExit(strToken, strContactGuid, strAccountGuid, out globalData);
+                    syncContactIsExitResult = g_SyncService.SyncContactIsExist(strToken, strContactGuid, strAccountGuid, out globalData);
                 }
                 catch (Exception)
                 {
