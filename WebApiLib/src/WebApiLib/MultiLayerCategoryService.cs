@@ -21,9 +21,9 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetOneLayerList;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetOneLayerList;
 
-                WebRequest wr = WebRequest.Create(getData);
+                WebRequest wr = WebRequest.Create(strReq);
                 wr.ContentType = "application/x-www-form-urlencoded";
                 wr.Headers.Add(HttpRequestHeader.AcceptLanguage, "application/json;charset=UTF-8");
                 wr.Headers.Add("X-Auth-Token:" + strToken);
@@ -47,13 +47,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        getOneLayerListResult = JsonConvert.DeserializeObject<GetOneLayerListResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        getOneLayerListResult = JsonConvert.DeserializeObject<GetOneLayerListResult>(strResponse);
 
                         webApiResult.Success = getOneLayerListResult.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = getOneLayerListResult.errorCode;
                         webApiResult.RetMsg = getOneLayerListResult.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -75,10 +75,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.AddOrSetCategoriesMultiLayer;
+                string strReq = strURL + WebApiUrl.multi_layer_category.AddOrSetCategoriesMultiLayer;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, aCategoriesMultiLayerVo, ref requestStream);
                 requestStream.Close();
@@ -89,13 +89,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        getCategoriesMultiLayerResult = JsonConvert.DeserializeObject<CategoriesMultiLayerResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        getCategoriesMultiLayerResult = JsonConvert.DeserializeObject<CategoriesMultiLayerResult>(strResponse);
 
                         webApiResult.Success = getCategoriesMultiLayerResult.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = getCategoriesMultiLayerResult.errorCode;
                         webApiResult.RetMsg = getCategoriesMultiLayerResult.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -117,10 +117,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.CreateCategory;
+                string strReq = strURL + WebApiUrl.multi_layer_category.CreateCategory;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, aCreateCategoryVo, ref requestStream);
                 requestStream.Close();
@@ -131,13 +131,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<CreateCateResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<CreateCateResult>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -160,11 +160,11 @@ namespace WebApiLib {
             webApiResult.Success = false;
             try {
                 string sData = string.Format("categoryGuid={0}", categoryGuid);
-                string getData = strURL + WebApiUrl.multi_layer_category.DeleteCategory;
-                CommonMethod.QueryDataUri(ref getData, sData);
+                string strReq = strURL + WebApiUrl.multi_layer_category.DeleteCategory;
+                CommonMethod.QueryDataUri(ref strReq, sData);
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 wr.Timeout = GlobalSetting.TimeOutMilliSecond;
                 WebResponse webResponse = wr.GetResponse();
 
@@ -172,13 +172,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        aGlobalData = JsonConvert.DeserializeObject<GlobalData>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        aGlobalData = JsonConvert.DeserializeObject<GlobalData>(strResponse);
 
                         webApiResult.Success = aGlobalData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = aGlobalData.errorCode;
                         webApiResult.RetMsg = (aGlobalData.message == "") ? ErrorProc.GetErrorMsg(aGlobalData.errorCode) : aGlobalData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -200,12 +200,12 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetAllByAccount;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetAllByAccount;
                 string sData = string.Format("accountGuid={0}", accountGuid);
-                CommonMethod.QueryDataUri(ref getData, sData);
+                CommonMethod.QueryDataUri(ref strReq, sData);
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 wr.Timeout = GlobalSetting.TimeOutMilliSecond;
                 WebResponse webResponse = wr.GetResponse();
 
@@ -213,13 +213,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GetOneLayerListResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GetOneLayerListResult>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -241,12 +241,12 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetContactNumberSharedByAccountUncategory;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetContactNumberSharedByAccountUncategory;
                 string sData = string.Format("accountGuid={0}", accountGuid);
-                CommonMethod.QueryDataUri(ref getData, sData);
+                CommonMethod.QueryDataUri(ref strReq, sData);
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 wr.Timeout = GlobalSetting.TimeOutMilliSecond;
                 WebResponse webResponse = wr.GetResponse();
 
@@ -254,13 +254,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        aGlobalData = JsonConvert.DeserializeObject<GlobalData>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        aGlobalData = JsonConvert.DeserializeObject<GlobalData>(strResponse);
 
                         webApiResult.Success = aGlobalData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = aGlobalData.errorCode;
                         webApiResult.RetMsg = (aGlobalData.message == "") ? ErrorProc.GetErrorMsg(aGlobalData.errorCode) : aGlobalData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -282,10 +282,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetContactNumberSharedByCategories;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetContactNumberSharedByCategories;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, getContactNumberSharedByCategoriesVo, ref requestStream);
                 requestStream.Close();
@@ -296,13 +296,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GetContactNumberSharedByCategoriesResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GetContactNumberSharedByCategoriesResult>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -324,10 +324,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetContactsSharedByAccountUncategory;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetContactsSharedByAccountUncategory;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, aContactGetByAccountData, ref requestStream);
                 requestStream.Close();
@@ -338,13 +338,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GetContactsSharedByAccountUncategoryResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GetContactsSharedByAccountUncategoryResult>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -366,10 +366,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetContactsSharedByCategory;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetContactsSharedByCategory;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, aGetContactsSharedByCategoryVo, ref requestStream);
                 requestStream.Close();
@@ -380,13 +380,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GetContactsSharedByCategoryResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GetContactsSharedByCategoryResult>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -408,10 +408,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetListForMove;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetListForMove;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 string postData = string.Format("accountGuid={0}&movedCategoryGuid={1}", accountGuid, movedCategoryGuid);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, postData, ref requestStream);
@@ -423,13 +423,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GetOneLayerListResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GetOneLayerListResult>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -451,10 +451,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetToggledList;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetToggledList;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 wr.Timeout = GlobalSetting.TimeOutMilliSecond;
                 WebResponse webResponse = wr.GetResponse();
 
@@ -462,13 +462,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GetOneLayerListResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GetOneLayerListResult>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -491,11 +491,11 @@ namespace WebApiLib {
             webApiResult.Success = false;
             try {
                 string sData = string.Format("movedCategoryGuid={0}&targetParentCategoryGuid={1}&categoryOwnerGuid={2}", movedCategoryGuid, targetParentCategoryGuid, categoryOwnerGuid);
-                string getData = strURL + WebApiUrl.multi_layer_category.Categorymove;
-                CommonMethod.QueryDataUri(ref getData, sData);
+                string strReq = strURL + WebApiUrl.multi_layer_category.Categorymove;
+                CommonMethod.QueryDataUri(ref strReq, sData);
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 wr.Timeout = GlobalSetting.TimeOutMilliSecond;
                 WebResponse webResponse = wr.GetResponse();
 
@@ -503,13 +503,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GlobalData>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GlobalData>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -531,10 +531,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.SetOrderForToggledCategories;
+                string strReq = strURL + WebApiUrl.multi_layer_category.SetOrderForToggledCategories;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, setOrderForToggledCategoriesVo, ref requestStream);
                 requestStream.Close();
@@ -545,13 +545,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GlobalData>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GlobalData>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -573,10 +573,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.ToggleCategories;
+                string strReq = strURL + WebApiUrl.multi_layer_category.ToggleCategories;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, aToggleCategoriesVo, ref requestStream);
                 requestStream.Close();
@@ -587,13 +587,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GlobalData>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GlobalData>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -615,12 +615,12 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.UpdateCategoryName;
+                string strReq = strURL + WebApiUrl.multi_layer_category.UpdateCategoryName;
                 string sData = string.Format("categoryGuid={0}&categoryName={1}", categoryGuid, WebUtility.UrlEncode(categoryName));
-                CommonMethod.QueryDataUri(ref getData, sData);
+                CommonMethod.QueryDataUri(ref strReq, sData);
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 wr.Timeout = GlobalSetting.TimeOutMilliSecond;
                 WebResponse webResponse = wr.GetResponse();
 
@@ -628,13 +628,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GlobalData>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GlobalData>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -656,10 +656,10 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.CreatWithLayers;
+                string strReq = strURL + WebApiUrl.multi_layer_category.CreatWithLayers;
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 Stream requestStream = null;
                 CommonMethod.PostDataStream(wr, aCreateWithLayersVo, ref requestStream);
                 requestStream.Close();
@@ -670,13 +670,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GlobalData>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GlobalData>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
@@ -698,12 +698,12 @@ namespace WebApiLib {
 
             webApiResult.Success = false;
             try {
-                string getData = strURL + WebApiUrl.multi_layer_category.GetByName;
+                string strReq = strURL + WebApiUrl.multi_layer_category.GetByName;
                 string sData = string.Format("categoryName={0}&categoryOwnerGuid={1}&parentCategoryGuid={2}", WebUtility.UrlEncode(categoryName), categoryOwnerGuid, parentCategoryGuid);
-                CommonMethod.QueryDataUri(ref getData, sData);
+                CommonMethod.QueryDataUri(ref strReq, sData);
 
                 WebRequest wr = null;
-                CommonMethod.CreateRequest(getData, strToken, CommonMethod.MethodType.POST, ref wr);
+                CommonMethod.CreateRequest(strReq, strToken, CommonMethod.MethodType.POST, ref wr);
                 wr.Timeout = GlobalSetting.TimeOutMilliSecond;
                 WebResponse webResponse = wr.GetResponse();
 
@@ -711,13 +711,13 @@ namespace WebApiLib {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
 
                     if (sr != null) {
-                        string sRtrun = sr.ReadToEnd();
-                        resultData = JsonConvert.DeserializeObject<GetByNameResult>(sRtrun);
+                        string strResponse = sr.ReadToEnd();
+                        resultData = JsonConvert.DeserializeObject<GetByNameResult>(strResponse);
 
                         webApiResult.Success = resultData.errorCode == (int)ERRORCODE.SUCCESS;
                         webApiResult.RetCode = resultData.errorCode;
                         webApiResult.RetMsg = (resultData.message == "") ? ErrorProc.GetErrorMsg(resultData.errorCode) : resultData.message;
-                        webApiResult.RowData = sRtrun;
+                        webApiResult.RowData = strResponse;
                     }
                 }
 
