@@ -22,7 +22,7 @@ namespace WebApiServer
         public readonly Store Store;
         public readonly string Body;
         public readonly IFormCollection Multipart;
-        // The body's bytes as sent (for binary files in a multipart body a standard reader can't parse).
+        // The body's bytes as sent (for a multipart body read as the server reads it, up to its closing marker).
         public byte[] RawBody;
         private readonly Dictionary<string, StringValues> form;
 
